@@ -1,0 +1,16 @@
+using LitJson;
+
+/// <summary>
+/// The signed-in player's record.
+/// </summary>
+public class AccountRecord : Record
+{
+    public AccountRecord(JsonData data) : base(data)
+    {
+    }
+
+    public new static int GetInteger(string key)
+    {
+        return SingletonRecordData<AccountRecord>.GetInteger(key);
+    }
+}

@@ -1,0 +1,17 @@
+/// <summary>
+/// Broadcasts stay muted while any BeginMute is not yet ended.
+/// </summary>
+public static class BroadcastManager
+{
+    public static int MuteCount;
+
+    public static void BeginMute()
+    {
+        MuteCount++;
+    }
+
+    public static void EndMute()
+    {
+        if (MuteCount > 0) { MuteCount--; }
+    }
+}

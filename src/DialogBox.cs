@@ -1,0 +1,21 @@
+using UnityEngine.Events;
+using MyExtension;
+
+public class DialogBox : Widget
+{
+    /// <summary>
+    /// OK closes the box, then runs onOk.
+    /// </summary>
+    public static void Show(string title, string description, string okLabel, UnityAction onOk)
+    {
+        DialogBox box = Open<DialogBox>("DialogBox");
+        box.gameObject.SetText("Title", title);
+        box.gameObject.SetText("Description", description);
+        box.gameObject.SetText("BtnOk/Text", okLabel);
+        box.gameObject.SetButton("BtnOk", () =>
+        {
+            box.Close();
+            if (onOk != null) { onOk(); }
+        });
+    }
+}

@@ -1,0 +1,4 @@
+public class DragonViewModel : ViewModel
+{
+    public static readonly DragonViewModel Instance = new DragonViewModel();
+}

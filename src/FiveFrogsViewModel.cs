@@ -1,0 +1,4 @@
+public class FiveFrogsViewModel : ViewModel
+{
+    public static readonly FiveFrogsViewModel Instance = new FiveFrogsViewModel();
+}

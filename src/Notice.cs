@@ -1,0 +1,14 @@
+using MyExtension;
+
+public class Notice : Widget
+{
+    /// <summary>
+    /// Closes itself after 3 s.
+    /// </summary>
+    public static void Show(string text)
+    {
+        Notice notice = Open<Notice>("Notice");
+        notice.gameObject.SetText("Text", text);
+        Helper.Delay(3, notice.Close);
+    }
+}

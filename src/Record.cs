@@ -1,0 +1,35 @@
+using LitJson;
+using MyExtension;
+
+/// <summary>
+/// One user's fields as the server sends them.
+/// </summary>
+public class Record
+{
+    protected JsonData data;
+
+    public Record(JsonData data)
+    {
+        this.data = data;
+    }
+
+    public int ID
+    {
+        get { return GetInteger("id"); }
+    }
+
+    public string GetString(string key)
+    {
+        return data[key].ToString();
+    }
+
+    public long GetLong(string key)
+    {
+        return data[key].ToLong();
+    }
+
+    public int GetInteger(string key)
+    {
+        return (int)GetLong(key);
+    }
+}

@@ -1,0 +1,27 @@
+/// <summary>
+/// The one record of a kind, e.g. the account; not Ready until the server has sent it.
+/// </summary>
+public static class SingletonRecordData<T> where T : Record
+{
+    public static T record;
+
+    public static bool Ready
+    {
+        get { return record != null; }
+    }
+
+    public static int ID
+    {
+        get { return record.ID; }
+    }
+
+    public static int GetInteger(string key)
+    {
+        return record.GetInteger(key);
+    }
+
+    public static string GetString(string key)
+    {
+        return record.GetString(key);
+    }
+}

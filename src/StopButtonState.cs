@@ -1,0 +1,9 @@
+namespace DataPersistence
+{
+    public enum StopButtonState
+    {
+        Hidden,
+        Enabled,
+        Disabled
+    }
+}

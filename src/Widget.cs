@@ -1,0 +1,41 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// A window of bundle "Widgets": opened above the others, closed by its BtnClose when it has one.
+/// </summary>
+[RequireComponent(typeof(Canvas))]
+public class Widget : MonoBehaviour
+{
+    protected static T Open<T>(string prefab) where T : Widget
+    {
+        return BundleLoader.Instance.InstantiatePrefab("Widgets", prefab).GetComponent<T>();
+    }
+
+    /// <summary>
+    /// A clone of the template named "template's name + index", placed beside the template.
+    /// </summary>
+    protected static GameObject AddRow(GameObject template, int index)
+    {
+        GameObject row = Instantiate(template);
+        row.name = template.name + index;
+        row.transform.SetParent(template.transform.parent, false);
+        return row;
+    }
+
+    protected virtual void Awake()
+    {
+        LayerSorter.Push(this);
+        Transform btnClose = transform.Find("BtnClose");
+        if (btnClose != null)
+        {
+            btnClose.GetComponent<Button>().onClick.AddListener(Close);
+        }
+    }
+
+    public void Close()
+    {
+        LayerSorter.Pop(gameObject);
+        Destroy(gameObject);
+    }
+}

@@ -1,0 +1,165 @@
+// Stands in for the plug-ins and services that src/ uses: I2 Localization (I2.Loc, terms read from the CSV in
+// Resources/), Master Audio (DarkTonic.MasterAudio, logs each event), UniWebView (a web view: logs its pages; a link
+// typed into the player becomes a message), Unity Ads (logs the ad), the WeChat and Facebook sign-ins (answer with
+// a token for one local identity) and store billing (answers unpaid unless a test sets it paid).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace I2.Loc
+{
+    public static class LocalizationManager
+    {
+        static string[] languages, codes;
+        static Dictionary<string, string[]> terms;
+
+        /// <summary>The CSV's header is "Key,English [en],…"; each row a term and its translations.</summary>
+        static void Load()
+        {
+            if (terms != null) return;
+            string[] rows = Resources.Load<TextAsset>("I2Languages").text.Split('\n').Select(r => r.TrimEnd('\r')).Where(r => r != "").ToArray();
+            string[] header = rows[0].Split(',').Skip(1).ToArray();
+            languages = header.Select(h => h.Substring(0, h.LastIndexOf(" ["))).ToArray();
+            codes = header.Select(h => h.Substring(h.LastIndexOf('[') + 1).TrimEnd(']')).ToArray();
+            terms = rows.Skip(1).Select(r => r.Split(',')).ToDictionary(r => r[0], r => r.Skip(1).ToArray());
+        }
+
+        public static string CurrentLanguage { get; set; } = "English";
+
+        public static string CurrentLanguageCode
+        {
+            get { Load(); return codes[Array.IndexOf(languages, CurrentLanguage)]; }
+        }
+
+        public static bool HasLanguage(string language)
+        {
+            Load();
+            return languages.Contains(language);
+        }
+
+        public static string GetTermTranslation(string term)
+        {
+            Load();
+            return terms.TryGetValue(term, out string[] row) ? row[Array.IndexOf(languages, CurrentLanguage)] : term;
+        }
+    }
+
+    public static class ScriptLocalization
+    {
+        public static string Get(string term) => LocalizationManager.GetTermTranslation(term);
+    }
+}
+
+namespace DarkTonic.MasterAudio
+{
+    public static class MasterAudio
+    {
+        public static void FireCustomEvent(string eventName, Vector3 origin) => Debug.Log("audio event: " + eventName);
+    }
+
+    public static class PersistentAudioSettings
+    {
+        public static bool? MusicMuted { get; set; }
+        public static bool? MixerMuted { get; set; }
+    }
+}
+
+namespace UnityEngine.Advertisements
+{
+    public static class Advertisement
+    {
+        public static bool IsReady() => true;
+        public static void Show() => Debug.Log("ad shown");
+    }
+}
+
+namespace UnityEngine.Purchasing
+{
+    public static class StoreBilling
+    {
+        /// <summary>Unpaid; only a test's own call sets it.</summary>
+        public static bool paid;
+
+        public static void Purchase(string productId, Action<bool> onResult)
+        {
+            Debug.Log("purchase " + productId + (paid ? ": paid" : ": unpaid"));
+            onResult(paid);
+        }
+    }
+}
+
+namespace Facebook.Unity
+{
+    public static class FB
+    {
+        public static void LogIn(Action<string> onToken) => onToken("facebook-local-user");
+    }
+}
+
+public static class WechatUnity
+{
+    public static bool IsWechatInstalled() => true;
+    public static void Login(Action<string> onToken) => onToken("wechat-local-user");
+}
+
+public class UniWebView : MonoBehaviour
+{
+    public delegate void ReceivedMessageDelegate(UniWebView webView, UniWebViewMessage message);
+    public delegate bool WebViewShouldCloseDelegate(UniWebView webView);
+    public event ReceivedMessageDelegate OnReceivedMessage;
+    public event WebViewShouldCloseDelegate OnWebViewShouldClose;
+
+    public string url;
+    public bool openLinksInExternalBrowser;
+    public UniWebViewEdgeInsets insets;
+    static UniWebView shown;
+
+    public void Load() => Debug.Log("web view loads " + url);
+
+    public void Show()
+    {
+        shown = this;
+        Debug.Log("web view shows " + url);
+    }
+
+    public void Hide()
+    {
+        if (shown == this) shown = null;
+    }
+
+    /// <summary>A link clicked in the shown page.</summary>
+    internal static void Link(string url)
+    {
+        if (shown != null) shown.OnReceivedMessage?.Invoke(shown, new UniWebViewMessage(url));
+    }
+}
+
+/// <summary>A "uniwebview://path?key=value&amp;…" link.</summary>
+public class UniWebViewMessage
+{
+    public string rawMessage, path;
+    public Dictionary<string, string> args = new Dictionary<string, string>();
+
+    public UniWebViewMessage(string rawMessage)
+    {
+        this.rawMessage = rawMessage;
+        string[] parts = rawMessage.Substring(rawMessage.IndexOf("://") + 3).Split('?', 2);
+        path = parts[0];
+        if (parts.Length > 1)
+            foreach (string pair in parts[1].Split('&').Select(Uri.UnescapeDataString))
+                args[pair.Split('=', 2)[0]] = pair.Contains('=') ? pair.Split('=', 2)[1] : "";
+    }
+}
+
+public static class UniWebViewHelper
+{
+    public static int screenWidth => Screen.width / 2;
+    public static int screenHeight => Screen.height / 2;
+}
+
+public struct UniWebViewEdgeInsets
+{
+    public int top, left, bottom, right;
+    public UniWebViewEdgeInsets(int top, int left, int bottom, int right) { this.top = top; this.left = left; this.bottom = bottom; this.right = right; }
+}
