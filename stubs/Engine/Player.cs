@@ -35,12 +35,12 @@ namespace UnityEngine
                 Command(line);
         }
 
-        /// <summary>Starts the player anew on a registered scene and runs its first frame.</summary>
+        /// <summary>Starts the player on a registered scene and runs its first second.</summary>
         public static void Start(string scene, bool release = false)
         {
             Debug.isDebugBuild = !release;
             nextScene = scene;
-            Frame();
+            Wait(1);
         }
 
         public static void Wait(float seconds)
