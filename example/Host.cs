@@ -39,6 +39,19 @@ public static class Host
         return label;
     }
 
+    /// <summary>
+    /// Children of the parent: a Text each, an Image each for names that start with '!', an InputField for '?'.
+    /// </summary>
+    static void Children(Transform parent, params string[] names)
+    {
+        foreach (string name in names)
+        {
+            if (name[0] == '!') { Add<Image>(name.Substring(1), parent); }
+            else if (name[0] == '?') { Add<InputField>(name.Substring(1), parent); }
+            else { Label(name, parent); }
+        }
+    }
+
     static Button Btn(string name, Transform parent, string label = null)
     {
         Button button = Add<Image>(name, parent).gameObject.AddComponent<Button>();
@@ -65,8 +78,7 @@ public static class Host
         VipStatus vip = Add<VipStatus>("VipStatus", root);
         Set(vip, "txtAmount", Label("Amount", vip.transform));
         Set(vip, "sliderProgress", Add<Slider>("Progress", vip.transform));
-        Add<Image>("VipIconCurrent", vip.transform);
-        Add<Image>("VipIconNext", vip.transform);
+        Children(vip.transform, "!VipIconCurrent", "!VipIconNext");
 
         Label("Version", root).gameObject.AddComponent<Version>();
         Btn("Avatar", root).gameObject.AddComponent<CurrentAvatar>();
@@ -153,8 +165,7 @@ public static class Host
         profile.btnClose = Btn("BtnClose", profile.transform, "X");
         profile.inputTagline = Add<InputField>("Tagline", profile.transform);
         Btn("btnVipTable", panel, "VIP");
-        foreach (string text in new[] { "UserID", "Name", "Level", "Coin", "VIP" }) { Label(text, panel); }
-        foreach (string image in new[] { "Avatar", "Nationality", "VipIcon" }) { Add<Image>(image, panel); }
+        Children(panel, "UserID", "Name", "Level", "Coin", "VIP", "!Avatar", "!Nationality", "!VipIcon");
         yield return profile.gameObject;
 
         UserProfileEditor editor = Prefab("UserProfileEditor").AddComponent<UserProfileEditor>();
@@ -193,8 +204,7 @@ public static class Host
         }
 
         DialogBox dialog = Widget<DialogBox>("DialogBox");
-        Label("Title", dialog.transform);
-        Label("Description", dialog.transform);
+        Children(dialog.transform, "Title", "Description");
         Btn("BtnOk", dialog.transform, "");
         yield return dialog.gameObject;
 
@@ -203,46 +213,42 @@ public static class Host
         yield return menu.gameObject;
 
         Notice notice = Prefab("Notice").AddComponent<Notice>();
-        Label("Text", notice.transform);
+        Children(notice.transform, "Text");
         yield return notice.gameObject;
 
         BuyTable store = Widget<BuyTable>("BuyTable");
-        Label("Title", store.transform);
+        Children(store.transform, "Title");
         Transform storeItem = Node("Item", Node("Items", store.transform).transform).transform;
-        Label("Text", storeItem);
+        Children(storeItem, "Text");
         Btn("BtnBuy", storeItem, "Buy");
         yield return store.gameObject;
 
         TransferBox transfer = Widget<TransferBox>("TransferBox");
-        Label("Name", transfer.transform);
-        Add<Image>("Avatar", transfer.transform);
-        Add<InputField>("Amount", transfer.transform);
+        Children(transfer.transform, "Name", "!Avatar", "?Amount");
         Btn("BtnSend", transfer.transform, "Send");
         yield return transfer.gameObject;
 
         Messenger messenger = Widget<Messenger>("Messenger");
-        Add<InputField>("Input", messenger.transform);
+        Children(messenger.transform, "?Input");
         Btn("BtnSend", messenger.transform, "Send");
         yield return messenger.gameObject;
 
         RankWindow rank = Widget<RankWindow>("RankWindow");
-        Label("Title", rank.transform);
+        Children(rank.transform, "Title");
         Transform row = Node("Row", Node("List", rank.transform).transform).transform;
-        Label("Name", row);
-        Label("Coin", row);
+        Children(row, "Name", "Coin");
         Btn("Avatar", row);
         yield return rank.gameObject;
 
         UserPasswordEditor password = Widget<UserPasswordEditor>("UserPasswordEditor");
-        Add<InputField>("Email", password.transform);
-        Add<InputField>("Password", password.transform);
+        Children(password.transform, "?Email", "?Password");
         Btn("BtnOk", password.transform, "OK");
         yield return password.gameObject;
 
         foreach (string name in new[] { "LastWinWindow", "SuperWin", "BonusGame" })
         {
             GameObject window = Prefab(name);
-            Label("Text", window.transform);
+            Children(window.transform, "Text");
             for (int i = 0; name == "BonusGame" && i < 3; i++) { Btn("Pick" + i, window.transform, "?"); }
             yield return window;
         }
@@ -251,7 +257,7 @@ public static class Host
         box.Root = Add<LayoutElement>("Root", box.transform).transform;
         box.Root.GetComponent<LayoutElement>().preferredWidth = 200;
         Label("Text", box.Root).rectTransform.sizeDelta = new Vector2(200, 40);
-        Add<Image>("Image", Node("Avatar", box.Root).transform);
+        Children(Node("Avatar", box.Root).transform, "!Image");
         Node("Arrow", box.Root);
         yield return box.gameObject;
     }

@@ -4,153 +4,152 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace DG.Tweening
+namespace DG.Tweening;
+
+public delegate void TweenCallback();
+
+public enum Ease { Linear, InOutExpo }
+
+public enum RotateMode { Fast }
+
+public class Tween
 {
-    public delegate void TweenCallback();
+    internal float duration, elapsed;
+    internal bool paused, started, relative;
+    internal object id;
+    internal TweenCallback onComplete;
 
-    public enum Ease { Linear, InOutExpo }
-
-    public enum RotateMode { Fast }
-
-    public class Tween
+    /// <summary>Uses up dt; true once complete, with what is left of dt for the next step.</summary>
+    internal virtual bool Step(ref float dt)
     {
-        internal float duration, elapsed;
-        internal bool paused, started, relative;
-        internal object id;
-        internal TweenCallback onComplete;
+        if (paused)
+        {
+            dt = 0;
+            return false;
+        }
+        if (!started)
+        {
+            started = true;
+            Begin();
+        }
+        elapsed += dt;
+        dt = Math.Max(0, elapsed - duration);
+        Apply(duration <= 0 ? 1 : Math.Min(1, elapsed / duration));
+        if (elapsed < duration - 1e-4f) return false;
+        onComplete?.Invoke();
+        return true;
+    }
 
-        /// <summary>Uses up dt; true once complete, with what is left of dt for the next step.</summary>
-        internal virtual bool Step(ref float dt)
+    internal virtual void Begin() { }
+    internal virtual void Apply(float progress) { }
+}
+
+public class Tweener : Tween
+{
+    readonly Func<float> getter;
+    readonly Action<float> setter;
+    float from, to;
+
+    internal Tweener(Func<float> getter, Action<float> setter, float to, float duration)
+    {
+        this.getter = getter;
+        this.setter = setter;
+        this.to = to;
+        this.duration = duration;
+    }
+
+    internal override void Begin()
+    {
+        from = getter();
+        if (relative) to += from;
+    }
+
+    internal override void Apply(float progress) => setter(from + (to - from) * progress);
+}
+
+public class Sequence : Tween
+{
+    readonly List<Tween> steps = new List<Tween>();
+    int index;
+
+    public Sequence Append(Tween tween)
+    {
+        DOTween.active.Remove(tween);
+        steps.Add(tween);
+        return this;
+    }
+
+    public Sequence AppendInterval(float interval) => Append(new Tween { duration = interval });
+
+    public Sequence AppendCallback(TweenCallback callback) => Append(new Tween { onComplete = callback });
+
+    internal override bool Step(ref float dt)
+    {
+        while (true)
         {
             if (paused)
             {
                 dt = 0;
                 return false;
             }
-            if (!started)
+            if (index == steps.Count) break;
+            if (!steps[index].Step(ref dt)) return false;
+            index++;
+        }
+        onComplete?.Invoke();
+        return true;
+    }
+}
+
+public static class DOTween
+{
+    internal static readonly List<Tween> active = new List<Tween>();
+
+    public static Sequence Sequence() => Play(new Sequence());
+
+    public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration) =>
+        Play(new Tweener(getter, setter, endValue, duration));
+
+    static T Play<T>(T tween) where T : Tween
+    {
+        active.Add(tween);
+        return tween;
+    }
+
+    internal static void Update(float dt)
+    {
+        foreach (Tween tween in active.ToArray())
+        {
+            float left = dt;
+            try
             {
-                started = true;
-                Begin();
+                if (!tween.Step(ref left)) continue;
             }
-            elapsed += dt;
-            dt = Math.Max(0, elapsed - duration);
-            Apply(duration <= 0 ? 1 : Math.Min(1, elapsed / duration));
-            if (elapsed < duration - 1e-4f) return false;
-            onComplete?.Invoke();
-            return true;
-        }
-
-        internal virtual void Begin() { }
-        internal virtual void Apply(float progress) { }
-    }
-
-    public class Tweener : Tween
-    {
-        readonly Func<float> getter;
-        readonly Action<float> setter;
-        float from, to;
-
-        internal Tweener(Func<float> getter, Action<float> setter, float to, float duration)
-        {
-            this.getter = getter;
-            this.setter = setter;
-            this.to = to;
-            this.duration = duration;
-        }
-
-        internal override void Begin()
-        {
-            from = getter();
-            if (relative) to += from;
-        }
-
-        internal override void Apply(float progress) => setter(from + (to - from) * progress);
-    }
-
-    public class Sequence : Tween
-    {
-        readonly List<Tween> steps = new List<Tween>();
-        int index;
-
-        public Sequence Append(Tween tween)
-        {
-            DOTween.active.Remove(tween);
-            steps.Add(tween);
-            return this;
-        }
-
-        public Sequence AppendInterval(float interval) => Append(new Tween { duration = interval });
-
-        public Sequence AppendCallback(TweenCallback callback) => Append(new Tween { onComplete = callback });
-
-        internal override bool Step(ref float dt)
-        {
-            while (true)
+            catch (Exception e)
             {
-                if (paused)
-                {
-                    dt = 0;
-                    return false;
-                }
-                if (index == steps.Count) break;
-                if (!steps[index].Step(ref dt)) return false;
-                index++;
+                Console.Error.WriteLine(e);
             }
-            onComplete?.Invoke();
-            return true;
+            active.Remove(tween);
         }
     }
+}
 
-    public static class DOTween
-    {
-        internal static readonly List<Tween> active = new List<Tween>();
+public static class TweenSettingsExtensions
+{
+    public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
+    public static T SetEase<T>(this T t, Ease ease) where T : Tween => t;
+    public static T SetRelative<T>(this T t) where T : Tween { t.relative = true; return t; }
+    public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
+    public static T Play<T>(this T t) where T : Tween { t.paused = false; return t; }
+    public static T Pause<T>(this T t) where T : Tween { t.paused = true; return t; }
+}
 
-        public static Sequence Sequence() => Play(new Sequence());
+public static class ShortcutExtensions
+{
+    public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration) =>
+        DOTween.To(() => t.localPosition.x, x => t.localPosition.x = x, endValue, duration);
 
-        public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration) =>
-            Play(new Tweener(getter, setter, endValue, duration));
-
-        static T Play<T>(T tween) where T : Tween
-        {
-            active.Add(tween);
-            return tween;
-        }
-
-        internal static void Update(float dt)
-        {
-            foreach (Tween tween in active.ToArray())
-            {
-                float left = dt;
-                try
-                {
-                    if (!tween.Step(ref left)) continue;
-                }
-                catch (Exception e)
-                {
-                    Console.Error.WriteLine(e);
-                }
-                active.Remove(tween);
-            }
-        }
-    }
-
-    public static class TweenSettingsExtensions
-    {
-        public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween => t;
-        public static T SetRelative<T>(this T t) where T : Tween { t.relative = true; return t; }
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T Play<T>(this T t) where T : Tween { t.paused = false; return t; }
-        public static T Pause<T>(this T t) where T : Tween { t.paused = true; return t; }
-    }
-
-    public static class ShortcutExtensions
-    {
-        public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration) =>
-            DOTween.To(() => t.localPosition.x, x => t.localPosition.x = x, endValue, duration);
-
-        /// <summary>About z, the one axis that the 2D scripts turn.</summary>
-        public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
-            DOTween.To(() => t.localEulerAngles.z, z => t.localEulerAngles.z = z, endValue.z, duration);
-    }
+    /// <summary>About z, the one axis that the 2D scripts turn.</summary>
+    public static Tweener DORotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
+        DOTween.To(() => t.localEulerAngles.z, z => t.localEulerAngles.z = z, endValue.z, duration);
 }
