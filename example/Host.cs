@@ -182,7 +182,8 @@ public static class Host
         VipTable table = Prefab("[VipTable]").AddComponent<VipTable>();
         Btn("btnClose", table.transform, "X");
         Label("Text", Node("Status", Node("Table", table.transform).transform).transform);
-        for (int i = 0; i <= 5; i++) { Add<Image>("Image", Node("Vip_" + i, Node("Header", table.transform.Find("Table")).transform).transform); }
+        Transform header = Node("Header", table.transform.Find("Table")).transform;
+        for (int i = 0; i <= 5; i++) { Add<Image>("Image", Node("Vip_" + i, header).transform); }
         GameObject item = Node("ItemTemplate", table.transform.Find("Table"));
         for (int i = 0; i < 3; i++) { Label("Text (" + i + ")", item.transform); }
         Set(table, "itemTemplate", item);

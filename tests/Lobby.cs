@@ -65,6 +65,13 @@ public static class Lobby
         foreach (string command in commands) Player.Command(command);
     }
 
+    /// <summary>Runs frames until the condition holds, 20 s at most: a spin's random big win delays what follows.</summary>
+    public static bool Until(Func<bool> condition)
+    {
+        for (int i = 0; i < 200 && !condition(); i++) Player.Wait(0.1f);
+        return condition();
+    }
+
     public static string Text(string path) => GameObject.Find(path).GetComponent<Text>().text;
 
     public static string Sprite(string path) => GameObject.Find(path).GetComponent<Image>().sprite.name;

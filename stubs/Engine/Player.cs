@@ -29,9 +29,10 @@ public static class Player
         for (string line = input.ReadLine(); line != null; line = input.ReadLine()) Command(line);
     }
 
-    /// <summary>Starts on a registered scene and runs its first second.</summary>
+    /// <summary>Starts anew, as a new run of the player would, on a registered scene and runs its first second.</summary>
     public static void Start(string scene, bool release = false)
     {
+        DOTween.active.Clear();
         Debug.isDebugBuild = !release;
         nextScene = scene;
         Wait(1);

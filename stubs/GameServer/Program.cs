@@ -145,7 +145,7 @@ JsonObject Spin(long bet, string feature, JsonObject me)
     {
         case "free_spin":
             me["free_spins"] = 5;
-            me["free_spin_win"] = 0;
+            me["free_spin_win"] = 0L;
             events.Add(new JsonObject { ["type"] = "free_spin_begin", ["times"] = 5, ["scatters"] = new JsonArray(new JsonArray(0, 0), new JsonArray(2, 1), new JsonArray(4, 2)) });
             break;
         case "bonus_game":
