@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -19,247 +20,164 @@ public static class Host
         foreach (GameObject prefab in Widgets()) { AssetBundle.Register("Widgets", prefab); }
     }
 
-    static GameObject Node(string name, Transform parent)
-    {
-        GameObject node = new GameObject(name);
-        if (parent != null) { node.transform.SetParent(parent, false); }
-        return node;
-    }
-
-    static T Add<T>(string name, Transform parent) where T : Component
-    {
-        return Node(name, parent).AddComponent<T>();
-    }
-
-    static Text Label(string name, Transform parent, string text = "")
-    {
-        Text label = Add<Text>(name, parent);
-        label.text = text;
-        label.rectTransform.sizeDelta = new Vector2(200, 30);
-        return label;
-    }
-
     /// <summary>
-    /// Children of the parent: a Text each, an Image each for names that start with '!', an InputField for '?'.
+    /// Builds each path under the root, its nodes made as needed. The last name's mark says what it holds:
+    /// '#' a button with an image, '!' an image, '?' an input field, '~' a slider, '.' nothing; no mark, a text.
     /// </summary>
-    static void Children(Transform parent, params string[] names)
+    static Transform Build(Transform root, params string[] paths)
     {
-        foreach (string name in names)
+        foreach (string path in paths)
         {
-            if (name[0] == '!') { Add<Image>(name.Substring(1), parent); }
-            else if (name[0] == '?') { Add<InputField>(name.Substring(1), parent); }
-            else { Label(name, parent); }
+            Transform node = root;
+            foreach (string name in path.Split('/').Select(name => name.TrimStart('#', '!', '?', '~', '.')))
+            {
+                Transform child = node.Find(name);
+                if (child == null)
+                {
+                    child = new GameObject(name).transform;
+                    child.SetParent(node, false);
+                }
+                node = child;
+            }
+            GameObject obj = node.gameObject;
+            switch (path[path.LastIndexOf('/') + 1])
+            {
+                case '#': obj.AddComponent<Image>(); obj.AddComponent<Button>(); break;
+                case '!': obj.AddComponent<Image>(); break;
+                case '?': obj.AddComponent<InputField>(); break;
+                case '~': obj.AddComponent<Slider>(); break;
+                case '.': break;
+                default: obj.AddComponent<Text>().rectTransform.sizeDelta = new Vector2(200, 30); break;
+            }
         }
+        return root;
     }
 
-    static Button Btn(string name, Transform parent, string label = null)
+    static T Add<T>(Transform root, string path) where T : Component
     {
-        Button button = Add<Image>(name, parent).gameObject.AddComponent<Button>();
-        if (label != null) { Label("Text", button.transform, label); }
-        return button;
+        return root.Find(path).gameObject.AddComponent<T>();
     }
 
     /// <summary>
-    /// A serialized field, private or not.
+    /// Serialized fields, private or not, each followed by the path of what it points at.
     /// </summary>
-    static void Set(object target, string field, object value)
+    static void Wire(Component target, params string[] fieldsAndPaths)
     {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+        for (int i = 0; i < fieldsAndPaths.Length; i += 2)
+        {
+            FieldInfo field = target.GetType().GetField(fieldsAndPaths[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            GameObject node = target.transform.Find(fieldsAndPaths[i + 1]).gameObject;
+            field.SetValue(target, field.FieldType == typeof(GameObject) ? node : (object)node.GetComponent(field.FieldType));
+        }
     }
 
     static void Lobby()
     {
         GameObject lobby = new GameObject("Lobby");
         lobby.SetActive(false);
-        Transform root = lobby.transform;
+        Transform root = Build(lobby.transform, "CoinBar/Amount", "VipStatus/Amount", "VipStatus/~Progress", "VipStatus/!VipIconCurrent",
+            "VipStatus/!VipIconNext", "Version", "#Avatar", "#BtnBuyGem", "#BtnBuyCoin", "#BtnSettings", "Game/.Slots", "Controls/Bet",
+            "Controls/#BtnBetUp", "Controls/#BtnBetDown", "Controls/#BtnMaxBet", "Controls/#BtnSpin", "Controls/BtnSpin/Text",
+            "Controls/BtnSpin/#BtnAutoSpin", "Controls/BtnSpin/BtnAutoSpin/Text", "Controls/#BtnStopAuto", "Controls/#BtnStop",
+            "Controls/?DebugFeature", "Controls/#Secret", "Controls/GameVersion", "Chat/#BtnToggle", "Chat/Panel/Content/Message/Text",
+            "Chat/Panel/Content/Message/#Avatar", "Chat/Panel/.Scrollbar", "Chat/Panel/?Input", "Chat/Panel/!PlayerAvatar", "Wheel/Board/Item",
+            "~Collection", "Collection/Progress", "Collection/.Effect");
 
-        Set(Add<CoinBar>("CoinBar", root), "txtAmount", Label("Amount", root.Find("CoinBar")));
+        Wire(Add<CoinBar>(root, "CoinBar"), "txtAmount", "Amount");
+        Wire(Add<VipStatus>(root, "VipStatus"), "txtAmount", "Amount", "sliderProgress", "Progress");
+        Add<Version>(root, "Version");
+        Add<CurrentAvatar>(root, "Avatar");
+        root.Find("BtnSettings").GetComponent<Button>().onClick.AddListener(UserSetting.Show);
 
-        VipStatus vip = Add<VipStatus>("VipStatus", root);
-        Set(vip, "txtAmount", Label("Amount", vip.transform));
-        Set(vip, "sliderProgress", Add<Slider>("Progress", vip.transform));
-        Children(vip.transform, "!VipIconCurrent", "!VipIconNext");
-
-        Label("Version", root).gameObject.AddComponent<Version>();
-        Btn("Avatar", root).gameObject.AddComponent<CurrentAvatar>();
-        Btn("BtnBuyGem", root, "+");
-        Btn("BtnBuyCoin", root, "+");
-        Btn("BtnSettings", root, "Settings").onClick.AddListener(UserSetting.Show);
-
-        Game game = Add<Game>("Game", root);
+        Game game = Add<Game>(root, "Game");
         game.dataFile = Resources.Load<TextAsset>("Games/dragon");
         game.version = "dragon 1.0";
-        game.slots = Add<Slots>("Slots", game.transform);
-        game.slots.cells = new Text[15];
-        for (int i = 0; i < 15; i++) { game.slots.cells[i] = Label("Cell" + i, game.slots.transform); }
+        game.slots = Add<Slots>(root, "Game/Slots");
+        game.slots.cells = Enumerable.Range(0, 15).Select(i => Build(game.slots.transform, "Cell" + i).Find("Cell" + i).GetComponent<Text>()).ToArray();
+        root.Find("Controls/BtnSpin").GetComponent<Button>().onClick.AddListener(game.Spin);
+        root.Find("Controls/BtnSpin/BtnAutoSpin").GetComponent<Button>().onClick.AddListener(game.AutoSpin);
+        Add<SecretSwitch>(root, "Controls/Secret");
+        Wire(Add<CommonUI>(root, "Controls"), "txtBetAmount", "Bet", "btnBetIncrease", "BtnBetUp", "btnBetDecrease", "BtnBetDown",
+            "btnMaxBet", "BtnMaxBet", "btnToSpin", "BtnSpin", "txtSpin", "BtnSpin/Text", "btnToStopAuto", "BtnStopAuto",
+            "txtAutoSpin", "BtnSpin/BtnAutoSpin/Text", "btnStop", "BtnStop", "inputDebugFeature", "DebugFeature", "SecretSwitch", "Secret",
+            "txtGameVersion", "GameVersion");
 
-        CommonUI ui = Add<CommonUI>("Controls", root);
-        Transform controls = ui.transform;
-        Set(ui, "txtBetAmount", Label("Bet", controls));
-        Set(ui, "btnBetIncrease", Btn("BtnBetUp", controls, "+"));
-        Set(ui, "btnBetDecrease", Btn("BtnBetDown", controls, "-"));
-        Set(ui, "btnMaxBet", Btn("BtnMaxBet", controls, "MAX"));
-        Button spin = Btn("BtnSpin", controls, "");
-        spin.onClick.AddListener(game.Spin);
-        Set(ui, "btnToSpin", spin);
-        Set(ui, "txtSpin", spin.transform.Find("Text").GetComponent<Text>());
-        Button autoSpin = Btn("BtnAutoSpin", spin.transform, "");
-        autoSpin.onClick.AddListener(game.AutoSpin);
-        Set(ui, "txtAutoSpin", autoSpin.transform.Find("Text").GetComponent<Text>());
-        Set(ui, "btnToStopAuto", Btn("BtnStopAuto", controls, "STOP AUTO"));
-        Set(ui, "btnStop", Btn("BtnStop", controls, "STOP"));
-        Set(ui, "inputDebugFeature", Add<InputField>("DebugFeature", controls));
-        Set(ui, "SecretSwitch", Btn("Secret", controls).gameObject.AddComponent<SecretSwitch>());
-        Set(ui, "txtGameVersion", Label("GameVersion", controls));
-
-        Chat chat = Add<Chat>("Chat", root);
+        Add<LayoutElement>(root, "Chat/Panel/Content/Message");
+        Add<Scrollbar>(root, "Chat/Panel/Scrollbar");
+        root.Find("Chat/Panel").localPosition = new Vector3(-860, 0, 0);
+        Chat chat = Add<Chat>(root, "Chat");
         chat.info = "chat_info";
-        chat.BtnToggleChat = Btn("BtnToggle", chat.transform, "Chat");
-        chat.ChatPanel = Node("Panel", chat.transform);
-        chat.ChatPanel.transform.localPosition = new Vector3(-860, 0, 0);
-        chat.Content = Node("Content", chat.ChatPanel.transform);
-        chat.MessageTemplate = Add<LayoutElement>("Message", chat.Content.transform).gameObject;
-        Label("Text", chat.MessageTemplate.transform);
-        Btn("Avatar", chat.MessageTemplate.transform);
-        chat.Scrollbar = Add<Scrollbar>("Scrollbar", chat.ChatPanel.transform);
-        chat.InputField = Add<InputField>("Input", chat.ChatPanel.transform);
-        chat.playerAvatar = Add<Image>("PlayerAvatar", chat.ChatPanel.transform);
+        Wire(chat, "BtnToggleChat", "BtnToggle", "ChatPanel", "Panel", "Content", "Panel/Content", "MessageTemplate", "Panel/Content/Message",
+            "Scrollbar", "Panel/Scrollbar", "InputField", "Panel/Input", "playerAvatar", "Panel/PlayerAvatar");
 
-        Wheel wheel = Add<Wheel>("Wheel", root);
-        wheel.board = Node("Board", wheel.transform).transform;
-        wheel.sample = Label("Item", wheel.board).gameObject;
+        Wheel wheel = Add<Wheel>(root, "Wheel");
         wheel.choices = new List<long> { 100, 200, 500, 1000, 2000, 5000, 10000, 50000 };
+        Wire(wheel, "board", "Board", "sample", "Board/Item");
 
-        Add<Slider>("Collection", root);
-        CollectionIndicator collection = root.Find("Collection").gameObject.AddComponent<CollectionIndicator>();
+        Add<ParticleSystem>(root, "Collection/Effect");
+        CollectionIndicator collection = Add<CollectionIndicator>(root, "Collection");
         collection.target = 10;
         collection.zero = 0.1f;
-        collection.txtProgress = Label("Progress", collection.transform);
-        collection.effect = Add<ParticleSystem>("Effect", collection.transform);
+        Wire(collection, "txtProgress", "Progress", "effect", "Effect");
 
         lobby.SetActive(true);
     }
 
-    static GameObject Prefab(string name)
+    static GameObject Prefab(string name, params string[] paths)
     {
         GameObject prefab = new GameObject(name);
         prefab.SetActive(false);
         prefab.AddComponent<Canvas>();
+        Build(prefab.transform, paths);
         return prefab;
-    }
-
-    static T Widget<T>(string name) where T : Component
-    {
-        T widget = Prefab(name).AddComponent<T>();
-        if (typeof(Widget).IsAssignableFrom(typeof(T))) { Btn("BtnClose", widget.transform, "X"); }
-        return widget;
     }
 
     static IEnumerable<GameObject> Widgets()
     {
-        UserProfile profile = Prefab("UserProfile").AddComponent<UserProfile>();
-        Transform panel = Node("Panel", profile.transform).transform;
-        profile.btnUpdateProfile = Btn("BtnEdit", profile.transform, "Edit");
-        profile.btnTransfer = Btn("BtnTransfer", profile.transform, "Transfer");
-        profile.btnMessage = Btn("BtnMessage", profile.transform, "Message");
-        profile.btnClose = Btn("BtnClose", profile.transform, "X");
-        profile.inputTagline = Add<InputField>("Tagline", profile.transform);
-        Btn("btnVipTable", panel, "VIP");
-        Children(panel, "UserID", "Name", "Level", "Coin", "VIP", "!Avatar", "!Nationality", "!VipIcon");
+        UserProfile profile = Prefab("UserProfile", "#BtnEdit", "#BtnTransfer", "#BtnMessage", "#BtnClose", "?Tagline", "Panel/#btnVipTable",
+            "Panel/UserID", "Panel/Name", "Panel/Level", "Panel/Coin", "Panel/VIP", "Panel/!Avatar", "Panel/!Nationality", "Panel/!VipIcon").AddComponent<UserProfile>();
+        Wire(profile, "btnUpdateProfile", "BtnEdit", "btnTransfer", "BtnTransfer", "btnMessage", "BtnMessage", "btnClose", "BtnClose", "inputTagline", "Tagline");
         yield return profile.gameObject;
 
-        UserProfileEditor editor = Prefab("UserProfileEditor").AddComponent<UserProfileEditor>();
-        editor.btnAvatar = Btn("BtnAvatar", editor.transform);
-        editor.btnUpdate = Btn("BtnUpdate", editor.transform, "Update");
-        editor.btnClose = Btn("BtnClose", editor.transform, "X");
-        editor.imgAvatar = Add<Image>("Avatar", editor.transform);
-        editor.inputNickName = Add<InputField>("NickName", editor.transform);
-        editor.inputSlogan = Add<InputField>("Slogan", editor.transform);
-        editor.avatarChooser = Add<AvatarChooser>("AvatarChooser", editor.transform);
-        foreach (string avatar in new[] { "m001", "m002", "m003", "m004" }) { Btn(avatar, editor.avatarChooser.transform); }
+        UserProfileEditor editor = Prefab("UserProfileEditor", "#BtnAvatar", "#BtnUpdate", "#BtnClose", "!Avatar", "?NickName", "?Slogan",
+            "AvatarChooser/#m001", "AvatarChooser/#m002", "AvatarChooser/#m003", "AvatarChooser/#m004").AddComponent<UserProfileEditor>();
+        Add<AvatarChooser>(editor.transform, "AvatarChooser");
+        Wire(editor, "btnAvatar", "BtnAvatar", "btnUpdate", "BtnUpdate", "btnClose", "BtnClose", "imgAvatar", "Avatar", "inputNickName", "NickName",
+            "inputSlogan", "Slogan", "avatarChooser", "AvatarChooser");
         yield return editor.gameObject;
 
-        VipTable table = Prefab("[VipTable]").AddComponent<VipTable>();
-        Btn("btnClose", table.transform, "X");
-        Label("Text", Node("Status", Node("Table", table.transform).transform).transform);
-        Transform header = Node("Header", table.transform.Find("Table")).transform;
-        for (int i = 0; i <= 5; i++) { Add<Image>("Image", Node("Vip_" + i, header).transform); }
-        GameObject item = Node("ItemTemplate", table.transform.Find("Table"));
-        for (int i = 0; i < 3; i++) { Label("Text (" + i + ")", item.transform); }
-        Set(table, "itemTemplate", item);
-        Set(table, "contentArea", (RectTransform)Node("Content", table.transform.Find("Table")).transform);
-        yield return table.gameObject;
+        GameObject table = Prefab("[VipTable]", "#btnClose", "Table/Status/Text", "Table/ItemTemplate/Text (0)", "Table/ItemTemplate/Text (1)",
+            "Table/ItemTemplate/Text (2)", "Table/.Content");
+        Build(table.transform, Enumerable.Range(0, 6).Select(i => "Table/Header/Vip_" + i + "/!Image").ToArray());
+        Wire(table.AddComponent<VipTable>(), "itemTemplate", "Table/ItemTemplate", "contentArea", "Table/Content");
+        yield return table;
 
         foreach (string size in new[] { "L", "M" })
         {
-            WebPage page = Prefab("WebPage" + size).AddComponent<WebPage>();
-            page.Content = Node("Content", page.transform);
+            WebPage page = Prefab("WebPage" + size, "Content/Title", "Content/.WebView", "Content/#BtnClose").AddComponent<WebPage>();
+            Wire(page, "Content", "Content", "WebviewTransform", "Content/WebView", "Title", "Content/Title", "BtnClose", "Content/BtnClose");
             page.Content.SetActive(false);
-            page.WebviewTransform = (RectTransform)Node("WebView", page.Content.transform).transform;
             page.WebviewTransform.sizeDelta = size == "L" ? new Vector2(1000, 600) : new Vector2(600, 400);
-            page.Title = Label("Title", page.Content.transform);
-            Button close = Btn("BtnClose", page.Content.transform, "X");
-            close.onClick.AddListener(page.Hide);
-            page.BtnClose = close.gameObject;
+            page.BtnClose.GetComponent<Button>().onClick.AddListener(page.Hide);
             yield return page.gameObject;
         }
 
-        DialogBox dialog = Widget<DialogBox>("DialogBox");
-        Children(dialog.transform, "Title", "Description");
-        Btn("BtnOk", dialog.transform, "");
-        yield return dialog.gameObject;
+        yield return Prefab("DialogBox", "#BtnClose", "Title", "Description", "#BtnOk", "BtnOk/Text").AddComponent<DialogBox>().gameObject;
+        yield return Prefab("MenuBox", "Options/#Option", "Options/Option/Text").AddComponent<MenuBox>().gameObject;
+        yield return Prefab("Notice", "Text").AddComponent<Notice>().gameObject;
+        yield return Prefab("BuyTable", "#BtnClose", "Title", "Items/Item/Text", "Items/Item/#BtnBuy").AddComponent<BuyTable>().gameObject;
+        yield return Prefab("TransferBox", "#BtnClose", "Name", "!Avatar", "?Amount", "#BtnSend").AddComponent<TransferBox>().gameObject;
+        yield return Prefab("Messenger", "#BtnClose", "?Input", "#BtnSend").AddComponent<Messenger>().gameObject;
+        yield return Prefab("RankWindow", "#BtnClose", "Title", "List/Row/Name", "List/Row/Coin", "List/Row/#Avatar").AddComponent<RankWindow>().gameObject;
+        yield return Prefab("UserPasswordEditor", "#BtnClose", "?Email", "?Password", "#BtnOk").AddComponent<UserPasswordEditor>().gameObject;
+        yield return Prefab("LastWinWindow", "Text");
+        yield return Prefab("SuperWin", "Text");
+        yield return Prefab("BonusGame", "Text", "#Pick0", "#Pick1", "#Pick2");
 
-        MenuBox menu = Prefab("MenuBox").AddComponent<MenuBox>();
-        Btn("Option", Node("Options", menu.transform).transform, "");
-        yield return menu.gameObject;
-
-        Notice notice = Prefab("Notice").AddComponent<Notice>();
-        Children(notice.transform, "Text");
-        yield return notice.gameObject;
-
-        BuyTable store = Widget<BuyTable>("BuyTable");
-        Children(store.transform, "Title");
-        Transform storeItem = Node("Item", Node("Items", store.transform).transform).transform;
-        Children(storeItem, "Text");
-        Btn("BtnBuy", storeItem, "Buy");
-        yield return store.gameObject;
-
-        TransferBox transfer = Widget<TransferBox>("TransferBox");
-        Children(transfer.transform, "Name", "!Avatar", "?Amount");
-        Btn("BtnSend", transfer.transform, "Send");
-        yield return transfer.gameObject;
-
-        Messenger messenger = Widget<Messenger>("Messenger");
-        Children(messenger.transform, "?Input");
-        Btn("BtnSend", messenger.transform, "Send");
-        yield return messenger.gameObject;
-
-        RankWindow rank = Widget<RankWindow>("RankWindow");
-        Children(rank.transform, "Title");
-        Transform row = Node("Row", Node("List", rank.transform).transform).transform;
-        Children(row, "Name", "Coin");
-        Btn("Avatar", row);
-        yield return rank.gameObject;
-
-        UserPasswordEditor password = Widget<UserPasswordEditor>("UserPasswordEditor");
-        Children(password.transform, "?Email", "?Password");
-        Btn("BtnOk", password.transform, "OK");
-        yield return password.gameObject;
-
-        foreach (string name in new[] { "LastWinWindow", "SuperWin", "BonusGame" })
-        {
-            GameObject window = Prefab(name);
-            Children(window.transform, "Text");
-            for (int i = 0; name == "BonusGame" && i < 3; i++) { Btn("Pick" + i, window.transform, "?"); }
-            yield return window;
-        }
-
-        ChatBox box = Prefab("ChatBox").AddComponent<ChatBox>();
-        box.Root = Add<LayoutElement>("Root", box.transform).transform;
-        box.Root.GetComponent<LayoutElement>().preferredWidth = 200;
-        Label("Text", box.Root).rectTransform.sizeDelta = new Vector2(200, 40);
-        Children(Node("Avatar", box.Root).transform, "!Image");
-        Node("Arrow", box.Root);
-        yield return box.gameObject;
+        GameObject chatBox = Prefab("ChatBox", "Root/Text", "Root/Avatar/!Image", "Root/.Arrow");
+        Add<LayoutElement>(chatBox.transform, "Root").preferredWidth = 200;
+        chatBox.transform.Find("Root/Text").GetComponent<Text>().rectTransform.sizeDelta = new Vector2(200, 40);
+        Wire(chatBox.AddComponent<ChatBox>(), "Root", "Root");
+        yield return chatBox;
     }
 }

@@ -15,9 +15,6 @@ public static class AccountData
         get { return SingletonRecordData<AccountRecord>.Ready ? SingletonRecordData<AccountRecord>.GetString("avatar") : null; }
     }
 
-    /// <summary>
-    /// "device", "email", "facebook" or "wechat".
-    /// </summary>
     public static string AccountType
     {
         get { return SingletonRecordData<AccountRecord>.GetString("account_type"); }
@@ -64,9 +61,6 @@ public static class AccountData
         Update(new Dictionary<string, string> { { key, value } }, null, null);
     }
 
-    /// <summary>
-    /// Back to the Boot scene, which signs in again.
-    /// </summary>
     public static void Logout(Action onSuccess, Action<string, JsonData> onError)
     {
         AppData.Post("logout", new Dictionary<string, string>(), (answer) =>

@@ -1,8 +1,5 @@
 using LitJson;
 
-/// <summary>
-/// The signed-in player's record.
-/// </summary>
 public class AccountRecord : Record
 {
     public AccountRecord(JsonData data) : base(data)

@@ -2,9 +2,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-/// <summary>
-/// A button an avatar, each named after its avatar.
-/// </summary>
 public class AvatarChooser : MonoBehaviour
 {
     public UnityEvent<string> onAvatarChosen = new UnityEvent<string>();

@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-/// <summary>
-/// The first scene: signs in by device, then opens the lobby.
-/// </summary>
 public class Boot : MonoBehaviour
 {
     void Start()

@@ -1,6 +1,3 @@
-/// <summary>
-/// Broadcasts stay muted while any BeginMute is not yet ended.
-/// </summary>
 public static class BroadcastManager
 {
     public static int MuteCount;

@@ -7,9 +7,6 @@ using MyExtension;
 
 namespace Stores
 {
-    /// <summary>
-    /// The store items of one kind from the settings, each with a buy button that goes to store billing.
-    /// </summary>
     public class BuyTable : Widget
     {
         public static void Show(string kind)
@@ -29,9 +26,6 @@ namespace Stores
             template.SetActive(false);
         }
 
-        /// <summary>
-        /// Only a paid purchase is credited, by the server.
-        /// </summary>
         static void Buy(string productID)
         {
             StoreBilling.Purchase(productID, (paid) =>

@@ -3,9 +3,6 @@ using MyExtension;
 
 public class DialogBox : Widget
 {
-    /// <summary>
-    /// OK closes the box, then runs onOk.
-    /// </summary>
     public static void Show(string title, string description, string okLabel, UnityAction onOk)
     {
         DialogBox box = Open<DialogBox>("DialogBox");

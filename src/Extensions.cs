@@ -8,9 +8,6 @@ using NumberExtension;
 
 namespace MyExtension
 {
-    /// <summary>
-    /// Paths are relative to the object, as Transform.Find takes them.
-    /// </summary>
     public static class Extensions
     {
         public static void SetText(this GameObject obj, string path, string text)

@@ -4,9 +4,6 @@ using UnityEngine;
 using DG.Tweening;
 using LitJson;
 
-/// <summary>
-/// One spin: the server's answer gives the reels and the events, which play in order once the reels stop.
-/// </summary>
 public class Game : MonoBehaviour
 {
     public TextAsset dataFile;

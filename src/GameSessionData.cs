@@ -1,6 +1,3 @@
-/// <summary>
-/// The game being played, from its data file.
-/// </summary>
 public static class GameSessionData
 {
     public static string gameName;

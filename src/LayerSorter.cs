@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>
-/// Each pushed widget's Canvas sorts above every widget still open.
-/// </summary>
 public static class LayerSorter
 {
     static List<GameObject> _stack = new List<GameObject>();

@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using MyExtension;
 
-/// <summary>
-/// A message to one player; an empty text sends nothing.
-/// </summary>
 public class Messenger : Widget
 {
     public static void Show(int uid)

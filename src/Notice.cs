@@ -2,9 +2,6 @@ using MyExtension;
 
 public class Notice : Widget
 {
-    /// <summary>
-    /// Closes itself after 3 s.
-    /// </summary>
     public static void Show(string text)
     {
         Notice notice = Open<Notice>("Notice");

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using LitJson;
 
-/// <summary>
-/// The last ranking fetched for each game.
-/// </summary>
 public static class RankData
 {
     public static Dictionary<string, JsonData> Ranks = new Dictionary<string, JsonData>();

@@ -4,9 +4,6 @@ using LitJson;
 using MyExtension;
 using NumberExtension;
 
-/// <summary>
-/// A row a player, "List/Row0" on; the avatar opens that player's profile.
-/// </summary>
 public class RankWindow : Widget
 {
     public static void Show(string game, string titleTerm)

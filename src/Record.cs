@@ -1,9 +1,6 @@
 using LitJson;
 using MyExtension;
 
-/// <summary>
-/// One user's fields as the server sends them.
-/// </summary>
 public class Record
 {
     protected JsonData data;

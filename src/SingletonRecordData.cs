@@ -1,6 +1,3 @@
-/// <summary>
-/// The one record of a kind, e.g. the account; not Ready until the server has sent it.
-/// </summary>
 public static class SingletonRecordData<T> where T : Record
 {
     public static T record;

@@ -48,9 +48,6 @@ public class Slots : MonoBehaviour
         onStopped();
     }
 
-    /// <summary>
-    /// Marks each [reel, row] position, e.g. the scatters.
-    /// </summary>
     public void RenderLineWin(JsonData positions)
     {
         for (int i = 0; i < positions.Count; i++)

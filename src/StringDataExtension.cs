@@ -5,9 +5,6 @@ namespace NumberExtension
 {
     public static class StringDataExtension
     {
-        /// <summary>
-        /// 1234567 gives "1,234,567".
-        /// </summary>
         public static string ToThousandFormatString(this long number)
         {
             return number.ToString("#,0", CultureInfo.InvariantCulture);

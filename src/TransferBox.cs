@@ -3,9 +3,6 @@ using UnityEngine.UI;
 using I2.Loc;
 using MyExtension;
 
-/// <summary>
-/// Sends coins to another player; the server refuses more than the sender has.
-/// </summary>
 public class TransferBox : Widget
 {
     public static void Show(string receiverID, string name, string avatar)

@@ -2,9 +2,6 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using MyExtension;
 
-/// <summary>
-/// Binds an email and password to the account, whose type becomes "email".
-/// </summary>
 public class UserPasswordEditor : Widget
 {
     public static void Show()

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using LitJson;
 
-/// <summary>
-/// Other players' records, cached by id once fetched.
-/// </summary>
 public static class UserRecordManager
 {
     static Dictionary<int, Record> _records = new Dictionary<int, Record>();

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 
-/// <summary>
-/// Values that a game's views read by key.
-/// </summary>
 public class ViewModel
 {
     public Dictionary<string, int> Ints = new Dictionary<string, int>();

@@ -12,9 +12,6 @@ public class Widget : MonoBehaviour
         return BundleLoader.Instance.InstantiatePrefab("Widgets", prefab).GetComponent<T>();
     }
 
-    /// <summary>
-    /// A clone of the template named "template's name + index", placed beside the template.
-    /// </summary>
     protected static GameObject AddRow(GameObject template, int index)
     {
         GameObject row = Instantiate(template);

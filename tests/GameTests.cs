@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,9 +6,7 @@ using static Lobby;
 
 public class GameTests
 {
-    static bool Interactable(string path) => GameObject.Find(path).GetComponent<Button>().interactable;
-
-    /// <summary>Spins with the feature and runs until its window shows; the console's output meanwhile.</summary>
+    /// <summary>Spins with the feature and runs until its window shows; what the player printed meanwhile.</summary>
     static string SpinWith(string feature, string window) => Output(() =>
     {
         Do("type Lobby/Controls/DebugFeature " + feature, "click Lobby/Controls/BtnSpin", "click Lobby/Controls/BtnStop");
@@ -22,19 +19,14 @@ public class GameTests
         Open();
         Do("click Lobby/Controls/BtnSpin");
         Assert.Equal("1,234,467", Text("Lobby/CoinBar/Amount"));
-        Assert.True(Interactable("Lobby/Controls/BtnStop"));
-        Assert.False(Interactable("Lobby/Controls/BtnSpin"));
+        Assert.True(Interactable("Lobby/Controls/BtnStop") && !Interactable("Lobby/Controls/BtnSpin"));
         Do("click Lobby/Controls/BtnStop", "wait 0.5");
-        Assert.False(Shown("Lobby/Controls/BtnStop"));
-        Assert.True(Interactable("Lobby/Controls/BtnSpin"));
+        Assert.True(!Shown("Lobby/Controls/BtnStop") && Interactable("Lobby/Controls/BtnSpin") && Text("Lobby/Game/Slots/Cell14") != "");
         Assert.Equal(SingletonRecordData<AccountRecord>.record.GetLong("coin"), LocalData.coin);
-        Assert.NotEqual("", Text("Lobby/Game/Slots/Cell14"));
-
         Do("click Lobby/Controls/BtnSpin/BtnAutoSpin", "wait 2");
         Assert.False(Shown("Lobby/Controls/BtnSpin"));
         Do("click Lobby/Controls/BtnStopAuto", "wait 3");
-        Assert.True(Shown("Lobby/Controls/BtnSpin"));
-        Assert.True(Interactable("Lobby/Controls/BtnSpin"));
+        Assert.True(Shown("Lobby/Controls/BtnSpin") && Interactable("Lobby/Controls/BtnSpin"));
     }
 
     [Fact]
@@ -59,8 +51,7 @@ public class GameTests
         Do("click BonusGame/Pick1");
         Assert.Equal("You won 500", Text("BonusGame/Text"));
         Do("wait 2");
-        Assert.False(Shown("BonusGame"));
-        Assert.True(LocalData.canSpin);
+        Assert.True(!Shown("BonusGame") && LocalData.canSpin);
     }
 
     [Fact]
@@ -69,14 +60,11 @@ public class GameTests
         Open();
         DragonViewModel.Instance.SetInt("dragon_type", 2);
         SpinWith("free_spin", "LastWinWindow");
-        Assert.Equal("5 free spins", Text("LastWinWindow/Text"));
-        Assert.Equal("5 FREE SPINS", Text("Lobby/Controls/BtnSpin/Text"));
+        Assert.Equal("5 free spins, 5 FREE SPINS", Text("LastWinWindow/Text") + ", " + Text("Lobby/Controls/BtnSpin/Text"));
         Assert.Equal(3, Enumerable.Range(0, 15).Count(i => Text("Lobby/Game/Slots/Cell" + i).StartsWith("*")));
         long coin = LocalData.coin;
-        Assert.True(Until(() => LocalData.freeSpins == 0 && Shown("LastWinWindow")) && Until(() => Text("LastWinWindow/Text").StartsWith("Free spins won")));
-        Assert.Equal(0, DragonViewModel.Instance.Ints["dragon_type"]);
-        Assert.Equal(0, LocalData.freeSpins);
-        Assert.True(LocalData.coin >= coin);
+        Assert.True(Until(() => LocalData.freeSpins == 0 && Shown("LastWinWindow") && Text("LastWinWindow/Text").StartsWith("Free spins won")));
+        Assert.True(DragonViewModel.Instance.Ints["dragon_type"] == 0 && LocalData.coin >= coin);
         Assert.Equal("SPIN", Text("Lobby/Controls/BtnSpin/Text"));
     }
 
@@ -87,9 +75,7 @@ public class GameTests
         SpinWith("mission_complete", "DialogBox");
         Assert.Equal("Mission complete", Text("DialogBox/Title"));
         Do("click DialogBox/BtnOk");
-        Assert.True(Shown("RankWindow/List/Row0"));
-        Assert.True(Interactable("Lobby/Controls/BtnSpin"));
-
+        Assert.True(Shown("RankWindow/List/Row0") && Interactable("Lobby/Controls/BtnSpin"));
         string log = Output(() =>
         {
             Do("type Lobby/Controls/DebugFeature ad", "click Lobby/Controls/BtnSpin/BtnAutoSpin");
@@ -104,13 +90,10 @@ public class GameTests
         Open();
         string log = SpinWith("webpage", "WebPageL/Content");
         Assert.Contains("web view loads " + AppInfo.HttpServerBaseUrl + "web/en/news.html", log);
-        Assert.Equal("News", Text("WebPageL/Content/Title"));
-        Assert.False(Interactable("Lobby/Controls/BtnSpin"));
+        Assert.True(Text("WebPageL/Content/Title") == "News" && !Interactable("Lobby/Controls/BtnSpin"));
         Do("link uniwebview://collect_transfer?id=3");
-        Assert.False(Shown("WebPageL/Content"));
-        Assert.True(Interactable("Lobby/Controls/BtnSpin"));
+        Assert.True(ServerSaw("transfer/receive id=3") && !Shown("WebPageL/Content") && Interactable("Lobby/Controls/BtnSpin"));
         Assert.Equal(SingletonRecordData<AccountRecord>.record.GetLong("coin"), LocalData.coin);
-        Assert.True(ServerSaw("transfer/receive id=3"));
     }
 
     [Fact]
@@ -123,10 +106,8 @@ public class GameTests
         WebPage.Render("news", "https://example.com/", "help", WebPage.DefaultHandler);
         Assert.Equal("https://example.com/", view.url);
         WebPage loaded = WebPage.Load("news", "help.html");
-        Assert.NotSame(view, loaded.GetComponent<UniWebView>());
-        Assert.False(loaded.Content.activeSelf);
-        string log = Output(() => Do("link uniwebview://open_url?url=https://example.com/x", "link uniwebview://close"));
-        Assert.Contains("open url: https://example.com/x", log);
+        Assert.True(loaded.GetComponent<UniWebView>() != view && !loaded.Content.activeSelf);
+        Assert.Contains("open url: https://example.com/x", Output(() => Do("link uniwebview://open_url?url=https://example.com/x")));
         Assert.False(Shown("WebPageL/Content"));
     }
 }

@@ -14,7 +14,7 @@ using Xunit;
 
 /// <summary>
 /// The server stand-in runs once, in its own process on a free port; each test starts the example's player anew
-/// from Boot, signed in as a new device.
+/// from Boot as a new device.
 /// </summary>
 public static class Lobby
 {
@@ -29,8 +29,8 @@ public static class Lobby
             probe.Start();
             string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
             probe.Stop();
-            server = Process.Start(new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + "\" " + url) { RedirectStandardOutput = true });
-            server.OutputDataReceived += (sender, line) => { lock (serverLog) serverLog.Add(line.Data); };
+            server = Process.Start(new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "GameServer.dll") + " " + url) { RedirectStandardOutput = true });
+            server.OutputDataReceived += (sender, line) => { lock (serverLog) serverLog.Add(line.Data ?? ""); };
             server.BeginOutputReadLine();
             AppDomain.CurrentDomain.ProcessExit += (sender, e) => server.Kill();
             Assert.True(ServerSaw("listening on"));
@@ -43,29 +43,18 @@ public static class Lobby
         Player.Wait(0.5f);
     }
 
-    /// <summary>The server prints each request; its lines come in a little after the answer.</summary>
-    public static bool ServerSaw(string text)
-    {
-        for (int i = 0; i < 100; i++)
-        {
-            lock (serverLog) if (serverLog.Any(line => line != null && line.Contains(text))) return true;
-            Thread.Sleep(50);
-        }
-        return false;
-    }
-
+    /// <summary>How many lines of the server's log hold the text, once it has printed them.</summary>
     public static int ServerCount(string text)
     {
-        Thread.Sleep(300);
-        lock (serverLog) return serverLog.Count(line => line != null && line.Contains(text));
+        for (int i = 0; i < 50 && !serverLog.ToArray().Any(line => line.Contains(text)); i++) Thread.Sleep(50);
+        return serverLog.ToArray().Count(line => line.Contains(text));
     }
 
-    public static void Do(params string[] commands)
-    {
-        foreach (string command in commands) Player.Command(command);
-    }
+    public static bool ServerSaw(string text) => ServerCount(text) > 0;
 
-    /// <summary>Runs frames until the condition holds, 20 s at most: a spin's random big win delays what follows.</summary>
+    public static void Do(params string[] commands) => commands.ToList().ForEach(Player.Command);
+
+    /// <summary>Frames until the condition holds, 20 s at most: a spin's random big win delays what follows.</summary>
     public static bool Until(Func<bool> condition)
     {
         for (int i = 0; i < 200 && !condition(); i++) Player.Wait(0.1f);
@@ -77,6 +66,8 @@ public static class Lobby
     public static string Sprite(string path) => GameObject.Find(path).GetComponent<Image>().sprite.name;
 
     public static bool Shown(string path) => GameObject.Find(path) != null;
+
+    public static bool Interactable(string path) => GameObject.Find(path).GetComponent<Button>().interactable;
 
     /// <summary>What the player printed while it ran the action.</summary>
     public static string Output(Action action)

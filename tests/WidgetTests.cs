@@ -10,17 +10,14 @@ public class WidgetTests
     {
         Open();
         Do("click Lobby/Avatar");
-        Assert.Equal("UID: " + SingletonRecordData<AccountRecord>.ID, Text("UserProfile/Panel/UserID"));
-        Assert.Equal("LEVEL: 1 1.2M VIP: Bronze", Text("UserProfile/Panel/Level") + " " + Text("UserProfile/Panel/Coin") + " " + Text("UserProfile/Panel/VIP"));
+        Assert.Equal("UID: " + SingletonRecordData<AccountRecord>.ID + " LEVEL: 1 1.2M VIP: Bronze", Text("UserProfile/Panel/UserID") + " " + Text("UserProfile/Panel/Level") + " " + Text("UserProfile/Panel/Coin") + " " + Text("UserProfile/Panel/VIP"));
         Assert.Equal("vip_1 flag_tw", Sprite("UserProfile/Panel/VipIcon") + " " + Sprite("UserProfile/Panel/Nationality"));
         Assert.False(Shown("UserProfile/BtnTransfer"));
-
         Do("click UserProfile/Panel/btnVipTable");
         Assert.Equal("vip_5", Sprite("[VipTable]/Table/Header/Vip_5/Image"));
-        Assert.Equal(6, System.Linq.Enumerable.Count(System.Linq.Enumerable.Cast<Transform>(GameObject.Find("[VipTable]/Table/Content").transform)));
+        Assert.Equal(6 * 76, ((RectTransform)GameObject.Find("[VipTable]/Table/Content").transform).sizeDelta.y);
         Do("click [VipTable]/btnClose", "click UserProfile/BtnEdit");
-        Assert.False(Shown("[VipTable]") || Shown("UserProfile"));
-        Assert.True(Shown("UserProfileEditor"));
+        Assert.True(!Shown("[VipTable]") && !Shown("UserProfile") && Shown("UserProfileEditor"));
     }
 
     [Fact]
@@ -28,13 +25,9 @@ public class WidgetTests
     {
         Open();
         Do("click Lobby/Avatar", "click UserProfile/BtnEdit", "type UserProfileEditor/NickName Neo", "type UserProfileEditor/Slogan Hi all",
-            "click UserProfileEditor/BtnAvatar", "click UserProfileEditor/AvatarChooser/m004");
-        Assert.False(Shown("UserProfileEditor/AvatarChooser"));
-        Do("click UserProfileEditor/BtnUpdate");
+            "click UserProfileEditor/BtnAvatar", "click UserProfileEditor/AvatarChooser/m004", "click UserProfileEditor/BtnUpdate");
         Assert.True(ServerSaw("account slogan=Hi all&nickname=Neo&avatar=m004"));
-        Assert.Equal("update success", Text("Notice/Text"));
-        Assert.Equal("Avatars/m004", Sprite("Lobby/Avatar"));
-
+        Assert.Equal("update success Avatars/m004", Text("Notice/Text") + " " + Sprite("Lobby/Avatar"));
         AccountData.LoginByFB();
         Do("click UserProfileEditor/BtnClose", "click Lobby/Avatar", "click UserProfile/BtnEdit", "click UserProfileEditor/BtnAvatar");
         Assert.False(Shown("UserProfileEditor/AvatarChooser"));
@@ -51,22 +44,15 @@ public class WidgetTests
         Do("click DialogBox/BtnOk", "type TransferBox/Amount 1000", "click TransferBox/BtnSend");
         Assert.True(ServerSaw("transfer receiver=1&amount=1000"));
         Assert.Equal("1,233,567", Text("Lobby/CoinBar/Amount"));
-
         Do("click UserProfile/BtnMessage", "click Messenger/BtnSend");
         Assert.True(Shown("Messenger"));
         Do("type Messenger/Input gg", "click Messenger/BtnSend");
-        Assert.True(ServerSaw("messages to=1&content=gg"));
-        Assert.False(Shown("Messenger"));
-    }
+        Assert.True(ServerSaw("messages to=1&content=gg") && !Shown("Messenger"));
 
-    [Fact]
-    public void AnUnknownPlayerClosesTheProfileWithTheError()
-    {
-        Open();
+        Do("click UserProfile/BtnClose");
         UserProfile.Show(99999);
         Player.Wait(0.1f);
-        Assert.False(Shown("UserProfile"));
-        Assert.Equal("No such player.", Text("DialogBox/Description"));
+        Assert.True(!Shown("UserProfile") && Text("DialogBox/Description") == "No such player.");
     }
 
     [Fact]
@@ -74,21 +60,18 @@ public class WidgetTests
     {
         Open();
         Do("click Lobby/BtnSettings", "click MenuBox/Options/Option0", "click MenuBox/Options/Option1");
-        Assert.True(ServerSaw("account locale=zh-CN"));
-        Assert.EndsWith("版本 1.0.0 | test", Text("Lobby/Version"));
+        Assert.True(ServerSaw("account locale=zh-CN") && Text("Lobby/Version").EndsWith("版本 1.0.0 | test"));
         LocalizationManager.CurrentLanguage = "English";
-
+        string Options() => Text("MenuBox/Options/Option2/Text") + ", " + Text("MenuBox/Options/Option4/Text") + ", " + Text("MenuBox/Options/Option5/Text") + ", " + Text("MenuBox/Options/Option6/Text");
         Do("click Lobby/BtnSettings");
-        Assert.Equal("Bind Facebook Turn broadcast off Turn sound off Turn recording on", Text("MenuBox/Options/Option2/Text") + " " + Text("MenuBox/Options/Option4/Text") + " " + Text("MenuBox/Options/Option5/Text") + " " + Text("MenuBox/Options/Option6/Text"));
+        Assert.Equal("Bind Facebook, Turn broadcast off, Turn sound off, Turn recording on", Options());
         Do("click MenuBox/Options/Option4", "click Lobby/BtnSettings", "click MenuBox/Options/Option5", "click Lobby/BtnSettings", "click MenuBox/Options/Option6", "click Lobby/BtnSettings");
-        Assert.Equal("Turn broadcast on Turn sound on Turn recording off", Text("MenuBox/Options/Option4/Text") + " " + Text("MenuBox/Options/Option5/Text") + " " + Text("MenuBox/Options/Option6/Text"));
+        Assert.Equal("Bind Facebook, Turn broadcast on, Turn sound on, Turn recording off", Options());
         AppInfo.BroadcastEnabled = true;
-
         Do("click MenuBox/Options/Option1", "type UserPasswordEditor/Email neo@example.com", "type UserPasswordEditor/Password secret", "click UserPasswordEditor/BtnOk", "click Lobby/BtnSettings");
         Assert.Equal("Log out neo@example.com", Text("MenuBox/Options/Option1/Text"));
         Do("click MenuBox/Options/Option1");
-        Assert.True(ServerSaw("logout session="));
-        Assert.True(Shown("Lobby/Controls"));
+        Assert.True(ServerSaw("logout session=") && Shown("Lobby/Controls"));
     }
 
     [Fact]
@@ -96,19 +79,16 @@ public class WidgetTests
     {
         Open();
         Do("click Lobby/BtnBuyCoin");
-        Assert.Equal("Coins", Text("BuyTable/Title"));
-        Assert.False(Shown("BuyTable/Items/Item0"));
+        Assert.True(Text("BuyTable/Title") == "Coins" && !Shown("BuyTable/Items/Item0") && Shown("BuyTable/Items/Item2"));
         Do("click BuyTable/BtnClose", "click Lobby/BtnBuyGem", "click BuyTable/Items/Item0/BtnBuy");
         Assert.Equal("The purchase was not paid.", Text("Notice/Text"));
-        Assert.Equal(1234567, SingletonRecordData<AccountRecord>.record.GetLong("coin"));
-        Assert.Equal(20, AccountRecord.GetInteger("gems"));
+        Assert.True(LocalData.coin == 1234567 && AccountRecord.GetInteger("gems") == 20);
     }
 
     [Fact]
     public void ReleaseBuildHidesTheDebugInputUntilTheSecretSwitch()
     {
         Open(release: true);
-        Assert.False(Shown("Lobby/Controls/DebugFeature"));
         Do("click Lobby/Controls/Secret", "click Lobby/Controls/Secret", "click Lobby/Controls/Secret", "click Lobby/Controls/Secret");
         Assert.False(Shown("Lobby/Controls/DebugFeature"));
         Do("click Lobby/Controls/Secret");

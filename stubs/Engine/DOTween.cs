@@ -12,11 +12,14 @@ public enum Ease { Linear, InOutExpo }
 
 public enum RotateMode { Fast }
 
+/// <summary>A value moved from what its getter gives to the end value; an interval or a callback has neither.</summary>
 public class Tween
 {
-    internal float duration, elapsed;
+    internal float duration, elapsed, from, to;
     internal bool paused, started, relative;
     internal object id;
+    internal Func<float> getter;
+    internal Action<float> setter;
     internal TweenCallback onComplete;
 
     /// <summary>Uses up dt; true once complete, with what is left of dt for the next step.</summary>
@@ -27,45 +30,22 @@ public class Tween
             dt = 0;
             return false;
         }
-        if (!started)
+        if (!started && getter != null)
         {
-            started = true;
-            Begin();
+            from = getter();
+            if (relative) to += from;
         }
+        started = true;
         elapsed += dt;
         dt = Math.Max(0, elapsed - duration);
-        Apply(duration <= 0 ? 1 : Math.Min(1, elapsed / duration));
+        setter?.Invoke(from + (to - from) * (duration <= 0 ? 1 : Math.Min(1, elapsed / duration)));
         if (elapsed < duration - 1e-4f) return false;
         onComplete?.Invoke();
         return true;
     }
-
-    internal virtual void Begin() { }
-    internal virtual void Apply(float progress) { }
 }
 
-public class Tweener : Tween
-{
-    readonly Func<float> getter;
-    readonly Action<float> setter;
-    float from, to;
-
-    internal Tweener(Func<float> getter, Action<float> setter, float to, float duration)
-    {
-        this.getter = getter;
-        this.setter = setter;
-        this.to = to;
-        this.duration = duration;
-    }
-
-    internal override void Begin()
-    {
-        from = getter();
-        if (relative) to += from;
-    }
-
-    internal override void Apply(float progress) => setter(from + (to - from) * progress);
-}
+public class Tweener : Tween { }
 
 public class Sequence : Tween
 {
@@ -85,16 +65,12 @@ public class Sequence : Tween
 
     internal override bool Step(ref float dt)
     {
-        while (true)
-        {
-            if (paused)
-            {
-                dt = 0;
-                return false;
-            }
-            if (index == steps.Count) break;
+        for (; !paused && index < steps.Count; index++)
             if (!steps[index].Step(ref dt)) return false;
-            index++;
+        if (paused)
+        {
+            dt = 0;
+            return false;
         }
         onComplete?.Invoke();
         return true;
@@ -105,13 +81,16 @@ public static class DOTween
 {
     internal static readonly List<Tween> active = new List<Tween>();
 
-    public static Sequence Sequence() => Play(new Sequence());
-
-    public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration) =>
-        Play(new Tweener(getter, setter, endValue, duration));
-
-    static T Play<T>(T tween) where T : Tween
+    public static Sequence Sequence()
     {
+        Sequence sequence = new Sequence();
+        active.Add(sequence);
+        return sequence;
+    }
+
+    public static Tweener To(Func<float> getter, Action<float> setter, float endValue, float duration)
+    {
+        Tweener tween = new Tweener { getter = getter, setter = setter, to = endValue, duration = duration };
         active.Add(tween);
         return tween;
     }
@@ -125,10 +104,7 @@ public static class DOTween
             {
                 if (!tween.Step(ref left)) continue;
             }
-            catch (Exception e)
-            {
-                Console.Error.WriteLine(e);
-            }
+            catch (Exception e) { Console.Error.WriteLine(e); }
             active.Remove(tween);
         }
     }

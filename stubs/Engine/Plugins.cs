@@ -4,6 +4,8 @@
 // a token for one local identity) and store billing (answers unpaid unless a test sets it paid).
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Web;
 using System.Linq;
 using UnityEngine;
 
@@ -78,7 +80,6 @@ namespace UnityEngine.Purchasing
 {
     public static class StoreBilling
     {
-        /// <summary>Unpaid; only a test's own call sets it.</summary>
         public static bool paid;
 
         public static void Purchase(string productId, Action<bool> onResult)
@@ -128,7 +129,6 @@ public class UniWebView : MonoBehaviour
         if (shown == this) shown = null;
     }
 
-    /// <summary>A link clicked in the shown page.</summary>
     internal static void Link(string url)
     {
         if (shown != null) shown.OnReceivedMessage?.Invoke(shown, new UniWebViewMessage(url));
@@ -139,16 +139,14 @@ public class UniWebView : MonoBehaviour
 public class UniWebViewMessage
 {
     public string rawMessage, path;
-    public Dictionary<string, string> args = new Dictionary<string, string>();
+    public NameValueCollection args;
 
     public UniWebViewMessage(string rawMessage)
     {
         this.rawMessage = rawMessage;
-        string[] parts = rawMessage.Substring(rawMessage.IndexOf("://") + 3).Split('?', 2);
-        path = parts[0];
-        if (parts.Length > 1)
-            foreach (string pair in parts[1].Split('&').Select(Uri.UnescapeDataString))
-                args[pair.Split('=', 2)[0]] = pair.Contains('=') ? pair.Split('=', 2)[1] : "";
+        Uri uri = new Uri(rawMessage);
+        path = uri.Host + uri.AbsolutePath.TrimEnd('/');
+        args = HttpUtility.ParseQueryString(uri.Query);
     }
 }
 

@@ -83,7 +83,7 @@ public sealed class GameObject : Object
 
     public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 
-    Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
+    public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
     /// <summary>A plain name is looked up anywhere; a path with '/' starts at a root. Only active objects.</summary>
     public static GameObject Find(string path)

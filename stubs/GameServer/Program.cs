@@ -94,11 +94,7 @@ JsonObject Handle(string path, System.Collections.Specialized.NameValueCollectio
         case "messages":
             return new JsonObject();
         case "ranks":
-            return new JsonObject
-            {
-                ["ranks"] = new JsonArray(users.OrderByDescending(u => (long)u["coin"]).Take(10)
-                    .Select(u => (JsonNode)new JsonObject { ["id"] = (int)u["id"], ["nickname"] = (string)u["nickname"], ["avatar"] = (string)u["avatar"], ["coin"] = (long)u["coin"] }).ToArray())
-            };
+            return new JsonObject { ["ranks"] = new JsonArray(users.OrderByDescending(u => (long)u["coin"]).Take(10).Select(u => u.DeepClone()).ToArray()) };
         case "transfer":
             JsonObject receiver = Find(form["receiver"]);
             long amount = long.TryParse(form["amount"], out long parsed) ? parsed : 0;
