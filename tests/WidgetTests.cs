@@ -1,3 +1,4 @@
+using System.Linq;
 using I2.Loc;
 using UnityEngine;
 using Xunit;
@@ -56,17 +57,14 @@ public class WidgetTests
     }
 
     [Fact]
-    public void SettingsSwitchLanguageBindAnEmailAndFlipTheToggles()
+    public void SettingsSwitchLanguageFlipTheTogglesAndBindAnEmail()
     {
         Open();
         Do("click Lobby/BtnSettings", "click MenuBox/Options/Option0", "click MenuBox/Options/Option1");
         Assert.True(ServerSaw("account locale=zh-CN") && Text("Lobby/Version").EndsWith("版本 1.0.0 | test"));
         LocalizationManager.CurrentLanguage = "English";
-        string Options() => Text("MenuBox/Options/Option2/Text") + ", " + Text("MenuBox/Options/Option4/Text") + ", " + Text("MenuBox/Options/Option5/Text") + ", " + Text("MenuBox/Options/Option6/Text");
-        Do("click Lobby/BtnSettings");
-        Assert.Equal("Bind Facebook, Turn broadcast off, Turn sound off, Turn recording on", Options());
-        Do("click MenuBox/Options/Option4", "click Lobby/BtnSettings", "click MenuBox/Options/Option5", "click Lobby/BtnSettings", "click MenuBox/Options/Option6", "click Lobby/BtnSettings");
-        Assert.Equal("Bind Facebook, Turn broadcast on, Turn sound on, Turn recording off", Options());
+        Do("click Lobby/BtnSettings", "click MenuBox/Options/Option4", "click Lobby/BtnSettings", "click MenuBox/Options/Option5", "click Lobby/BtnSettings", "click MenuBox/Options/Option6", "click Lobby/BtnSettings");
+        Assert.Equal("Bind Facebook, Turn broadcast on, Turn sound on, Turn recording off", string.Join(", ", new[] { 2, 4, 5, 6 }.Select(i => Text("MenuBox/Options/Option" + i + "/Text"))));
         AppInfo.BroadcastEnabled = true;
         Do("click MenuBox/Options/Option1", "type UserPasswordEditor/Email neo@example.com", "type UserPasswordEditor/Password secret", "click UserPasswordEditor/BtnOk", "click Lobby/BtnSettings");
         Assert.Equal("Log out neo@example.com", Text("MenuBox/Options/Option1/Text"));

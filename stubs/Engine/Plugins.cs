@@ -11,40 +11,20 @@ using UnityEngine;
 
 namespace I2.Loc
 {
+    /// <summary>The CSV's header is "Key,English [en],…"; each row a term and its translations.</summary>
     public static class LocalizationManager
     {
-        static string[] languages, codes;
-        static Dictionary<string, string[]> terms;
+        static readonly string[][] rows = Resources.Load<TextAsset>("I2Languages").text.Split('\n').Select(r => r.TrimEnd('\r').Split(',')).Where(r => r.Length > 1).ToArray();
 
-        /// <summary>The CSV's header is "Key,English [en],…"; each row a term and its translations.</summary>
-        static void Load()
-        {
-            if (terms != null) return;
-            string[] rows = Resources.Load<TextAsset>("I2Languages").text.Split('\n').Select(r => r.TrimEnd('\r')).Where(r => r != "").ToArray();
-            string[] header = rows[0].Split(',').Skip(1).ToArray();
-            languages = header.Select(h => h.Substring(0, h.LastIndexOf(" ["))).ToArray();
-            codes = header.Select(h => h.Substring(h.LastIndexOf('[') + 1).TrimEnd(']')).ToArray();
-            terms = rows.Skip(1).Select(r => r.Split(',')).ToDictionary(r => r[0], r => r.Skip(1).ToArray());
-        }
+        static int column => Array.FindIndex(rows[0], h => h.StartsWith(CurrentLanguage + " ["));
 
         public static string CurrentLanguage { get; set; } = "English";
 
-        public static string CurrentLanguageCode
-        {
-            get { Load(); return codes[Array.IndexOf(languages, CurrentLanguage)]; }
-        }
+        public static string CurrentLanguageCode => rows[0][column].Split('[', ']')[1];
 
-        public static bool HasLanguage(string language)
-        {
-            Load();
-            return languages.Contains(language);
-        }
+        public static bool HasLanguage(string language) => rows[0].Any(h => h.StartsWith(language + " ["));
 
-        public static string GetTermTranslation(string term)
-        {
-            Load();
-            return terms.TryGetValue(term, out string[] row) ? row[Array.IndexOf(languages, CurrentLanguage)] : term;
-        }
+        public static string GetTermTranslation(string term) => rows.FirstOrDefault(r => r[0] == term)?[column] ?? term;
     }
 
     public static class ScriptLocalization

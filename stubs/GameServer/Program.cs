@@ -2,6 +2,7 @@
 // URL given as the first argument. Each request is a form POST; each answer is JSON, with "error" when refused.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -26,22 +27,14 @@ while (true)
 {
     HttpListenerContext context = listener.GetContext();
     string body = new StreamReader(context.Request.InputStream).ReadToEnd();
-    var form = HttpUtility.ParseQueryString(body);
+    NameValueCollection form = HttpUtility.ParseQueryString(body);
     string path = context.Request.Url.AbsolutePath.Substring(new Uri(url).AbsolutePath.Length);
     Console.WriteLine(path + " " + HttpUtility.UrlDecode(body));
     JsonObject me = form["session"] != null && sessions.TryGetValue(form["session"], out JsonObject found) ? found : null;
     JsonObject answer;
-    try
-    {
-        answer = path == "login" ? Login(form) : me == null ? Error("not_logged_in") : Handle(path, form, me);
-    }
-    catch (Exception e)
-    {
-        answer = Error(e.Message);
-    }
-    byte[] bytes = Encoding.UTF8.GetBytes(answer.ToJsonString());
-    context.Response.ContentType = "application/json";
-    context.Response.OutputStream.Write(bytes);
+    try { answer = path == "login" ? Login(form) : me == null ? Error("not_logged_in") : Handle(path, form, me); }
+    catch (Exception e) { answer = Error(e.Message); }
+    context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(answer.ToJsonString()));
     context.Response.Close();
 }
 
@@ -51,7 +44,7 @@ JsonObject Account(JsonObject me) => new JsonObject { ["account"] = me.DeepClone
 
 JsonObject Find(string id) => users.Select(u => u.AsObject()).FirstOrDefault(u => u["id"].ToString() == id);
 
-JsonObject Login(System.Collections.Specialized.NameValueCollection form)
+JsonObject Login(NameValueCollection form)
 {
     JsonObject me = users.Select(u => u.AsObject()).FirstOrDefault(u => (string)u["device_id"] == form["device_id"]);
     if (me == null)
@@ -71,7 +64,7 @@ JsonObject Login(System.Collections.Specialized.NameValueCollection form)
     return answer;
 }
 
-JsonObject Handle(string path, System.Collections.Specialized.NameValueCollection form, JsonObject me)
+JsonObject Handle(string path, NameValueCollection form, JsonObject me)
 {
     switch (path)
     {
