@@ -10,20 +10,11 @@ using LitJson;
 /// </summary>
 public static class AccountData
 {
-    public static string avatar
-    {
-        get { return SingletonRecordData<AccountRecord>.Ready ? SingletonRecordData<AccountRecord>.GetString("avatar") : null; }
-    }
+    public static string avatar { get { return SingletonRecordData<AccountRecord>.Ready ? SingletonRecordData<AccountRecord>.GetString("avatar") : null; } }
 
-    public static string AccountType
-    {
-        get { return SingletonRecordData<AccountRecord>.GetString("account_type"); }
-    }
+    public static string AccountType { get { return SingletonRecordData<AccountRecord>.GetString("account_type"); } }
 
-    public static bool IsFBUser
-    {
-        get { return AccountType.Equals("facebook"); }
-    }
+    public static bool IsFBUser { get { return AccountType.Equals("facebook"); } }
 
     public static void LoginByDevice(Action onSuccess)
     {

@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
 
-/// <summary>
-/// Every server call. An answer with "error" goes to onError; one that carries the account or the settings
-/// updates them before onSuccess.
-/// </summary>
 public static class AppData
 {
     public static JsonData SettingsData;

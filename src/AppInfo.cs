@@ -4,9 +4,6 @@ using UnityEngine;
 using I2.Loc;
 using LitJson;
 
-/// <summary>
-/// The servers come from Resources/servers; the setting "server" names one, else the first is used.
-/// </summary>
 public static class AppInfo
 {
     public const string VersionString = "1.0.0";
@@ -34,15 +31,9 @@ public static class AppInfo
         }
     }
 
-    public static string HttpServerUrl
-    {
-        get { return HttpServerBaseUrl + "web/"; }
-    }
+    public static string HttpServerUrl { get { return HttpServerBaseUrl + "web/"; } }
 
-    public static string Locale
-    {
-        get { return LocalizationManager.CurrentLanguageCode; }
-    }
+    public static string Locale { get { return LocalizationManager.CurrentLanguageCode; } }
 
     public static bool RecordingEnabled
     {

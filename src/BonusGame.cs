@@ -6,9 +6,6 @@ using LitJson;
 using MyExtension;
 using NumberExtension;
 
-/// <summary>
-/// The bonus window waits for the player to pick a box, shows the event's win for 2 s, then closes.
-/// </summary>
 public static class BonusGame
 {
     public static Sequence Select_And_Render(Sequence sequence, JsonData theEvent)

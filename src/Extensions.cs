@@ -30,9 +30,6 @@ namespace MyExtension
             UserAvatar.Set(obj.transform.Find(path).GetComponent<Image>(), avatar);
         }
 
-        /// <summary>
-        /// A click on the avatar opens that user's profile; without a user it is only a picture.
-        /// </summary>
         public static void SetAvatarButton(this GameObject obj, string path, string avatarID, string userID)
         {
             obj.SetAvatar(path, avatarID);
@@ -86,9 +83,6 @@ namespace MyExtension
             });
         }
 
-        /// <summary>
-        /// Counts up from the number shown to the value in 1 s; a write by anyone else ends the count.
-        /// </summary>
         public static void RenderRunningNumber(this Text text, long value)
         {
             long from = StringDataExtension.ToLong(text.text);

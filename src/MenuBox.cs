@@ -5,9 +5,6 @@ using MyExtension;
 
 public class MenuBox : Widget
 {
-    /// <summary>
-    /// A button a label, "Options/Option0" on; a click closes the menu and runs the action of the same index.
-    /// </summary>
     public static void Show(string[] labels, UnityAction[] actions)
     {
         MenuBox box = Open<MenuBox>("MenuBox");

@@ -10,10 +10,7 @@ public class Record
         this.data = data;
     }
 
-    public int ID
-    {
-        get { return GetInteger("id"); }
-    }
+    public int ID { get { return GetInteger("id"); } }
 
     public string GetString(string key)
     {

@@ -2,15 +2,9 @@ public static class SingletonRecordData<T> where T : Record
 {
     public static T record;
 
-    public static bool Ready
-    {
-        get { return record != null; }
-    }
+    public static bool Ready { get { return record != null; } }
 
-    public static int ID
-    {
-        get { return record.ID; }
-    }
+    public static int ID { get { return record.ID; } }
 
     public static int GetInteger(string key)
     {

@@ -5,10 +5,6 @@ using UnityEngine.UI;
 using LitJson;
 using DataPersistence;
 
-/// <summary>
-/// The reels: cells are laid out reel by reel, top to bottom. The reels run for 2 s unless stopped sooner, then
-/// show the answer's symbols.
-/// </summary>
 public class Slots : MonoBehaviour
 {
     public Text[] cells;

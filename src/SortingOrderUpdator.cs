@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
 
-/// <summary>
-/// Raises OnSortChanged in the first frame and whenever its Canvas's sorting changes after.
-/// </summary>
 [RequireComponent(typeof(Canvas))]
 public class SortingOrderUpdator : MonoBehaviour
 {

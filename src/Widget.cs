@@ -1,9 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// A window of bundle "Widgets": opened above the others, closed by its BtnClose when it has one.
-/// </summary>
 [RequireComponent(typeof(Canvas))]
 public class Widget : MonoBehaviour
 {

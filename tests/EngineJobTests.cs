@@ -53,7 +53,6 @@ public class EngineJobTests
         ChatBox box = ChatBox.ShowBoxMessage(AssetBundle.LoadFromFile("Widgets").LoadAsset<GameObject>("ChatBox"), "hello", null, target, layer.GetComponent<SortingOrderUpdator>());
         Player.Wait(0.5f);
         Assert.Equal("hello", box.Root.Find("Text").GetComponent<Text>().text);
-        // Held inside the bounds, 5.68 less half of its 200 width; the arrow still points at the target.
         Assert.Equal("(4.68, 1.175, 0) 9 7", box.Root.position + " " + box.Root.Find("Arrow").position.x + " " + box.GetComponent<Canvas>().sortingOrder);
         layer.sortingOrder = 12;
         Player.Wait(4);

@@ -6,7 +6,6 @@ using static Lobby;
 
 public class GameTests
 {
-    /// <summary>Spins with the feature and runs until its window shows; what the player printed meanwhile.</summary>
     static string SpinWith(string feature, string window) => Output(() =>
     {
         Do("type Lobby/Controls/DebugFeature " + feature, "click Lobby/Controls/BtnSpin", "click Lobby/Controls/BtnStop");
@@ -25,8 +24,8 @@ public class GameTests
         Assert.Equal(SingletonRecordData<AccountRecord>.record.GetLong("coin"), LocalData.coin);
         Do("click Lobby/Controls/BtnSpin/BtnAutoSpin", "wait 2");
         Assert.False(Shown("Lobby/Controls/BtnSpin"));
-        Do("click Lobby/Controls/BtnStopAuto", "wait 3");
-        Assert.True(Shown("Lobby/Controls/BtnSpin") && Interactable("Lobby/Controls/BtnSpin"));
+        Do("click Lobby/Controls/BtnStopAuto");
+        Assert.True(Until(() => Shown("Lobby/Controls/BtnSpin") && Interactable("Lobby/Controls/BtnSpin")));
     }
 
     [Fact]

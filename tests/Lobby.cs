@@ -43,7 +43,6 @@ public static class Lobby
         Player.Wait(0.5f);
     }
 
-    /// <summary>How many lines of the server's log hold the text, once it has printed them.</summary>
     public static int ServerCount(string text)
     {
         for (int i = 0; i < 50 && !serverLog.ToArray().Any(line => line.Contains(text)); i++) Thread.Sleep(50);
@@ -54,7 +53,6 @@ public static class Lobby
 
     public static void Do(params string[] commands) => commands.ToList().ForEach(Player.Command);
 
-    /// <summary>Frames until the condition holds, 20 s at most: a spin's random big win delays what follows.</summary>
     public static bool Until(Func<bool> condition)
     {
         for (int i = 0; i < 200 && !condition(); i++) Player.Wait(0.1f);
@@ -69,7 +67,6 @@ public static class Lobby
 
     public static bool Interactable(string path) => GameObject.Find(path).GetComponent<Button>().interactable;
 
-    /// <summary>What the player printed while it ran the action.</summary>
     public static string Output(Action action)
     {
         TextWriter console = Console.Out;

@@ -12,7 +12,6 @@ public enum Ease { Linear, InOutExpo }
 
 public enum RotateMode { Fast }
 
-/// <summary>A value moved from what its getter gives to the end value; an interval or a callback has neither.</summary>
 public class Tween
 {
     internal float duration, elapsed, from, to;
@@ -22,7 +21,6 @@ public class Tween
     internal Action<float> setter;
     internal TweenCallback onComplete;
 
-    /// <summary>Uses up dt; true once complete, with what is left of dt for the next step.</summary>
     internal virtual bool Step(ref float dt)
     {
         if (paused)

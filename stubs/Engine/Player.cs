@@ -29,7 +29,6 @@ public static class Player
         for (string line = input.ReadLine(); line != null; line = input.ReadLine()) Command(line);
     }
 
-    /// <summary>Starts anew, as a new run of the player would, on a registered scene and runs its first second.</summary>
     public static void Start(string scene, bool release = false)
     {
         DOTween.active.Clear();
@@ -111,7 +110,6 @@ public static class Player
 
     internal static IEnumerable<GameObject> Objects() => roots.ToList().SelectMany(root => root.transform.Walk()).Select(t => t.gameObject);
 
-    /// <summary>Runs Awake and OnEnable, or OnDisable, for each component whose live state changed.</summary>
     internal static void Refresh(GameObject root)
     {
         foreach (Component c in root.transform.Walk().SelectMany(t => t.gameObject.components).ToList())
@@ -172,7 +170,6 @@ public static class Player
         all.ForEach(c => c.destroyed = c.gameObject.destroyed = true);
     }
 
-    /// <summary>Clones a whole hierarchy; fields that point inside it point at the clones, then all are awoken.</summary>
     internal static GameObject Clone(GameObject original)
     {
         Dictionary<object, object> map = new Dictionary<object, object>();
@@ -208,7 +205,6 @@ public static class Player
     }
 }
 
-/// <summary>The host's prefabs, by bundle; an asset is never awoken, only its clones.</summary>
 public class AssetBundle
 {
     static readonly Dictionary<string, AssetBundle> bundles = new Dictionary<string, AssetBundle>();
@@ -228,7 +224,6 @@ public class AssetBundle
 
 public static class Resources
 {
-    /// <summary>A TextAsset from the output's Resources/ folder; a Sprite is a blank placeholder named after its path.</summary>
     public static T Load<T>(string path) where T : Object
     {
         if (typeof(T) == typeof(Sprite)) return (T)(Object)new Sprite { name = path };

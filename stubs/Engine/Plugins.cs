@@ -11,7 +11,6 @@ using UnityEngine;
 
 namespace I2.Loc
 {
-    /// <summary>The CSV's header is "Key,English [en],…"; each row a term and its translations.</summary>
     public static class LocalizationManager
     {
         static readonly string[][] rows = Resources.Load<TextAsset>("I2Languages").text.Split('\n').Select(r => r.TrimEnd('\r').Split(',')).Where(r => r.Length > 1).ToArray();

@@ -11,7 +11,6 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        /// <summary>A clone keeps the listeners that point inside the cloned hierarchy, pointed at the clones.</summary>
         internal abstract UnityEventBase Clone(Dictionary<object, object> map);
 
         protected static List<D> Rebind<D>(List<D> calls, Dictionary<object, object> map) where D : Delegate =>
@@ -77,7 +76,6 @@ namespace UnityEngine.UI
         public UnityEvent<string> onValueChanged = new UnityEvent<string>();
         public UnityEvent<string> onEndEdit = new UnityEvent<string>();
 
-        /// <summary>A new value raises onValueChanged; the same value raises nothing.</summary>
         public string text
         {
             get => _text;

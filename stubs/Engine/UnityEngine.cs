@@ -13,7 +13,6 @@ public class Object
 
     public virtual string name { get; set; }
 
-    /// <summary>A destroyed object compares equal to null, as in Unity.</summary>
     public static bool operator ==(Object a, Object b)
     {
         bool aNull = a is null || a.destroyed, bNull = b is null || b.destroyed;
@@ -36,8 +35,6 @@ public class Object
 
     public static T FindObjectOfType<T>() where T : Component =>
         Player.Objects().SelectMany(g => g.components).OfType<T>().FirstOrDefault();
-
-    public override string ToString() => name;
 }
 
 public sealed class GameObject : Object
@@ -85,7 +82,6 @@ public sealed class GameObject : Object
 
     public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
-    /// <summary>A plain name is looked up anywhere; a path with '/' starts at a root. Only active objects.</summary>
     public static GameObject Find(string path)
     {
         int cut = path.IndexOf('/');
@@ -114,14 +110,13 @@ public class Component : Object
     internal Component Copy() => (Component)MemberwiseClone();
 }
 
-/// <summary>Positions add up along the parents; rotation is an angle about z, as the 2D scripts use it.</summary>
 public class Transform : Component, IEnumerable
 {
     Transform _parent;
     internal readonly List<Transform> children = new List<Transform>();
     public Vector3 localPosition, localEulerAngles, localScale = new Vector3(1, 1, 1);
 
-    public Transform parent { get => _parent; set => SetParent(value); }
+    public Transform parent => _parent;
 
     public void SetParent(Transform newParent, bool worldPositionStays = true)
     {
@@ -173,7 +168,6 @@ public class Transform : Component, IEnumerable
 
     internal IEnumerable<Transform> Walk() => new[] { this }.Concat(children.ToList().SelectMany(child => child.Walk()));
 
-    /// <summary>A clone's transform, placed under its parent without waking anything.</summary>
     internal void CopyFrom(Transform other, Transform newParent)
     {
         if (newParent != null)
@@ -311,7 +305,6 @@ public static class Screen
     public static int height => 720;
 }
 
-/// <summary>The one orthographic camera: 100 pixels a unit, the origin at the screen's centre.</summary>
 public class Camera
 {
     public static Camera main { get; } = new Camera();

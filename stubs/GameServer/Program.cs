@@ -115,7 +115,6 @@ JsonObject Handle(string path, NameValueCollection form, JsonObject me)
     }
 }
 
-/// Takes the bet (none in free spins), adds the win, and lists the events that the spin and its feature raise.
 JsonObject Spin(long bet, string feature, JsonObject me)
 {
     bool freeSpin = (int)me["free_spins"] > 0;
