@@ -50,9 +50,9 @@ public class EngineJobTests
         target.position = new Vector3(9, 1, 0);
         Canvas layer = new GameObject("Layer").AddComponent<SortingOrderUpdator>().GetComponent<Canvas>();
         layer.sortingOrder = 7;
-        ChatBox box = ChatBox.ShowBoxMessage(AssetBundle.LoadFromFile("Widgets").LoadAsset<GameObject>("ChatBox"), "hello", null, target, layer.GetComponent<SortingOrderUpdator>());
+        ChatBox box = ChatBox.ShowBoxMessage(AssetBundle.LoadFromFile("Widgets").LoadAsset<GameObject>("ChatBox"), "hello", Resources.Load<Sprite>("m002"), target, layer.GetComponent<SortingOrderUpdator>());
         Player.Wait(0.5f);
-        Assert.Equal("hello", box.Root.Find("Text").GetComponent<Text>().text);
+        Assert.Equal("hello m002", box.Root.Find("Text").GetComponent<Text>().text + " " + box.Root.Find("Avatar/Image").GetComponent<Image>().sprite.name);
         Assert.Equal("(4.68, 1.175, 0) 9 7", box.Root.position + " " + box.Root.Find("Arrow").position.x + " " + box.GetComponent<Canvas>().sortingOrder);
         layer.sortingOrder = 12;
         Player.Wait(4);

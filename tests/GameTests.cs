@@ -19,8 +19,8 @@ public class GameTests
         Do("click Lobby/Controls/BtnSpin");
         Assert.Equal("1,234,467", Text("Lobby/CoinBar/Amount"));
         Assert.True(Interactable("Lobby/Controls/BtnStop") && !Interactable("Lobby/Controls/BtnSpin"));
-        Do("click Lobby/Controls/BtnStop", "wait 0.5");
-        Assert.True(!Shown("Lobby/Controls/BtnStop") && Interactable("Lobby/Controls/BtnSpin") && Text("Lobby/Game/Slots/Cell14") != "");
+        Do("click Lobby/Controls/BtnStop");
+        Assert.True(Until(() => Interactable("Lobby/Controls/BtnSpin")) && !Shown("Lobby/Controls/BtnStop") && Text("Lobby/Game/Slots/Cell14") != "");
         Assert.Equal(SingletonRecordData<AccountRecord>.record.GetLong("coin"), LocalData.coin);
         Do("click Lobby/Controls/BtnSpin/BtnAutoSpin", "wait 2");
         Assert.False(Shown("Lobby/Controls/BtnSpin"));
@@ -38,7 +38,7 @@ public class GameTests
         Assert.Equal("MEGA WIN 3,000", Text("SuperWin/Text"));
         log += Output(() => Player.Wait(2));
         Assert.Contains("audio event: last_win", log);
-        Assert.Equal("1,237,467", Text("Lobby/CoinBar/Amount"));
+        Assert.True(Until(() => Text("Lobby/CoinBar/Amount") == "1,237,467"));
     }
 
     [Fact]

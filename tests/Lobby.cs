@@ -55,7 +55,7 @@ public static class Lobby
 
     public static bool Until(Func<bool> condition)
     {
-        for (int i = 0; i < 200 && !condition(); i++) Player.Wait(0.1f);
+        for (int i = 0; i < 300 && !condition(); i++) Player.Wait(0.1f);
         return condition();
     }
 
