@@ -96,7 +96,10 @@ public static class Player
         foreach (MonoBehaviour b in live.Where(b => b.live)) Call(b, "Update");
         foreach (var r in routines.ToList())
             if (r.owner == null || !r.owner.gameObject.activeInHierarchy || Time.time >= until[r.steps] && !(r.steps.Current is CustomYieldInstruction c && c.keepWaiting) && !Next(r.steps))
+            {
                 routines.Remove(r);
+                until.Remove(r.steps);
+            }
         DOTween.Update(FrameTime);
         doomed.ToList().ForEach(Remove);
         doomed.Clear();
@@ -105,6 +108,7 @@ public static class Player
         nextScene = null;
         roots.ToList().ForEach(Remove);
         routines.Clear();
+        until.Clear();
         SceneManagement.SceneManager.scenes[scene]();
     }
 
