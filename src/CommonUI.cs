@@ -141,10 +141,9 @@ public class CommonUI : MonoBehaviour
     void RenderCanSpin()
     {
         btnToSpin.interactable = LocalData.canSpin;
-        // btnToStopAuto's visibility is also set by RenderSpinButton from isAutoSpin. Whichever
-        // render runs last decides it.
+        // btnToStopAuto's visibility follows isAutoSpin, as in RenderSpinButton.
         btnToStopAuto.interactable = LocalData.canSpin;
-        btnToStopAuto.gameObject.SetActive(LocalData.canSpin);
+        btnToStopAuto.gameObject.SetActive(LocalData.isAutoSpin);
 
         btnMaxBet.interactable = LocalData.canSpin;
 

@@ -20,7 +20,7 @@ public class GameTests
         Assert.Equal("1,234,467", Text("Lobby/CoinBar/Amount"));
         Assert.True(Interactable("Lobby/Controls/BtnStop") && !Interactable("Lobby/Controls/BtnSpin"));
         Do("click Lobby/Controls/BtnStop");
-        Assert.True(Until(() => Interactable("Lobby/Controls/BtnSpin")) && !Shown("Lobby/Controls/BtnStop") && Text("Lobby/Game/Slots/Cell14") != "");
+        Assert.True(Until(() => Interactable("Lobby/Controls/BtnSpin")) && !Shown("Lobby/Controls/BtnStop") && !Shown("Lobby/Controls/BtnStopAuto") && Text("Lobby/Game/Slots/Cell14") != "");
         Assert.Equal(SingletonRecordData<AccountRecord>.record.GetLong("coin"), LocalData.coin);
         Do("click Lobby/Controls/BtnSpin/BtnAutoSpin", "wait 2");
         Assert.False(Shown("Lobby/Controls/BtnSpin"));
