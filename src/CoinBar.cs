@@ -13,8 +13,9 @@ public class CoinBar : MonoBehaviour{
 
     void OnEnable()
     {
-        // Listens only while enabled. Start then renders the current value once.
+        // Listens only while enabled, and renders the current value on each enable.
         LocalData.onSet("coin").AddListener(Render);
+        Render();
     }
 
     void OnDisable()
