@@ -29,9 +29,8 @@ public class Wheel : MonoBehaviour
             GameObject clone = Instantiate(sample, sample.transform.position, Quaternion.identity) as GameObject;
             clone.transform.SetParent(board);
             clone.transform.localScale = new Vector3(1f, 1f, 1f);
-            // Items are spaced evenly with integer division, e.g. 8 choices put item i at 45·i
-            // degrees.
-            clone.transform.Rotate(0f, 0f, 360 * i / choices.Count);
+            // Items are spaced evenly, e.g. 8 choices put item i at 45·i degrees.
+            clone.transform.Rotate(0f, 0f, 360f * i / choices.Count);
             RenderItem(i, clone);
         }
         // The sample is hidden only after cloning, so the clones start active.
