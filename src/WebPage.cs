@@ -186,15 +186,15 @@ public class WebPage : MonoBehaviour
         Vector3 topLeftScreenPos = Camera.main.WorldToScreenPoint(topLeftPos3D);
         Vector3 bottomRightScreenPos = Camera.main.WorldToScreenPoint(bottomRightPos3D);
 
-        int safeAreaTop = (int)topLeftScreenPos.x;
-        int safeAreaRight = (int)(Screen.height - topLeftScreenPos.y);
+        int safeAreaLeft = (int)topLeftScreenPos.x;
+        int safeAreaTop = (int)(Screen.height - topLeftScreenPos.y);
         int safeAreaBottom = (int)bottomRightScreenPos.y;
-        int safeAreaLeft = (int)(Screen.width - bottomRightScreenPos.x);
+        int safeAreaRight = (int)(Screen.width - bottomRightScreenPos.x);
         // Screen pixels are rescaled to UniWebView's screen size. Multiplying before dividing
         // keeps integer precision, e.g. 200 on a 2000 px screen with helper size 1000 gives 100.
-        safeAreaRight = safeAreaRight * UniWebViewHelper.screenHeight / Screen.height;
-        safeAreaTop = safeAreaTop * UniWebViewHelper.screenWidth / Screen.width;
+        safeAreaTop = safeAreaTop * UniWebViewHelper.screenHeight / Screen.height;
         safeAreaLeft = safeAreaLeft * UniWebViewHelper.screenWidth / Screen.width;
+        safeAreaRight = safeAreaRight * UniWebViewHelper.screenWidth / Screen.width;
         safeAreaBottom = safeAreaBottom * UniWebViewHelper.screenHeight / Screen.height;
 
         // Load and Render use webView right after instantiating, so they rely on Awake having run
@@ -202,7 +202,7 @@ public class WebPage : MonoBehaviour
         webView = GetComponent<UniWebView>();
         webView.OnReceivedMessage += OnReceivedMessage;
         webView.OnWebViewShouldClose += OnWebViewShouldClose;
-        webView.insets = new UniWebViewEdgeInsets(safeAreaRight,safeAreaTop,safeAreaBottom,safeAreaLeft);
+        webView.insets = new UniWebViewEdgeInsets(safeAreaTop,safeAreaLeft,safeAreaBottom,safeAreaRight);
     }
 
     void OnReceivedMessage(UniWebView webView, UniWebViewMessage message)
