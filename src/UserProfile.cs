@@ -141,10 +141,10 @@ public class UserProfile : MonoBehaviour {
 
         // The icon sprite and the localization term share one key, e.g. vip_level "3" gives
         // "vip_3" for both.
-        string vipICONName = "vip_" + record.GetString("vip_level");
-        string vipNAME = ScriptLocalization.Get(vipICONName);
-        gameObject.SetSprite("Panel/VipIcon", vipICONName);
-        gameObject.SetText("Panel/VIP", "VIP: " + vipNAME);
+        string vipIconName = "vip_" + record.GetString("vip_level");
+        string vipName = ScriptLocalization.Get(vipIconName);
+        gameObject.SetSprite("Panel/VipIcon", vipIconName);
+        gameObject.SetText("Panel/VIP", "VIP: " + vipName);
         inputTagline.text = record.GetString("slogan");
 
     }
