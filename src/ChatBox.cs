@@ -109,10 +109,10 @@ public class ChatBox : MonoBehaviour
 			yield return new WaitForEndOfFrame();
 		}
 
-		Graphic[] gcs = Root.GetComponentsInChildren<Graphic>();
-		for(int i=0; i<gcs.Length; i++)
+		Graphic[] graphics = Root.GetComponentsInChildren<Graphic>();
+		for(int i=0; i<graphics.Length; i++)
 		{
-			gcs[i].CrossFadeAlpha(0, DisplayTime, false);
+			graphics[i].CrossFadeAlpha(0, DisplayTime, false);
 		}
 		yield return new WaitForSeconds(DisplayTime);
 		Destroy(gameObject);
@@ -128,7 +128,7 @@ public class ChatBox : MonoBehaviour
 				float adjustY = _layout.preferredHeight / 100;
 
 				// Example: a preferredHeight of 85 gives 0.85 / 2 - 0.25 = 0.175 above the target.
-				adjustY = (adjustY)/2 - 0.25f;
+				adjustY = adjustY/2 - 0.25f;
                 float x = _target.position.x;
 				// x is clamped to ±5.68 minus half of preferredWidth / 100. A width of 200 keeps x
 				// in [-4.68, 4.68].
@@ -154,7 +154,7 @@ public class ChatBox : MonoBehaviour
 
 		_canvas = GetComponent<Canvas>();
 
-		_arrow = Root.FindChild("Arrow").transform;
+		_arrow = Root.FindChild("Arrow");
 
 		_textRectTransform = _label.rectTransform;
 	}
