@@ -129,7 +129,7 @@ public static class CommonView
         {
             MasterAudio.FireCustomEvent("freespin_start", Vector3.zero);
         });
-        steps.Append(LastWinWindow.Show((ScriptLocalization.Get("free_spin_begin")).Replace("{N}", spins)));
+        steps.Append(LastWinWindow.Show(ScriptLocalization.Get("free_spin_begin").Replace("{N}", spins)));
         return steps;
     }
 
@@ -139,7 +139,7 @@ public static class CommonView
         Debug.Log("free spin end: "+theEvent.ToJson());
         long totalWin = theEvent["total_win"].ToLong();
         Debug.Log("total_win: " + totalWin);
-        string title = (ScriptLocalization.Get("free_spin_win")).Replace("{AMOUNT}", totalWin.ToThousandFormatString());
+        string title = ScriptLocalization.Get("free_spin_win").Replace("{AMOUNT}", totalWin.ToThousandFormatString());
         Debug.Log("title: " + title);
         Sequence steps = DOTween.Sequence();
         steps.AppendCallback(() =>

@@ -75,13 +75,13 @@ public class UserProfile : MonoBehaviour {
         
         if (uid.Equals(SingletonRecordData<AccountRecord>.ID))
         {
-            this.record = SingletonRecordData<AccountRecord>.record;
+            record = SingletonRecordData<AccountRecord>.record;
             RenderSelf();
         }
         else
         {
-            this.record = UserRecordManager.Find(uid);
-            if (this.record != null)
+            record = UserRecordManager.Find(uid);
+            if (record != null)
             {
                 RenderOther();
             }

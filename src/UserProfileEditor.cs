@@ -72,7 +72,7 @@ public class UserProfileEditor : MonoBehaviour
     void SetAvatar(string avatar)
     {
         avatarChooser.Close();
-        this.chosenAvatar = avatar;
+        chosenAvatar = avatar;
         UserAvatar.Set(imgAvatar, avatar);
     }
 

@@ -103,7 +103,7 @@ public static class UserSetting
     {
         get
         {
-            string key = (AppInfo.RecordingEnabled) ? "setting_turn_recording_off" : "setting_turn_recording_on";
+            string key = AppInfo.RecordingEnabled ? "setting_turn_recording_off" : "setting_turn_recording_on";
             return LocalizationManager.GetTermTranslation(key);
          }
     }
@@ -117,7 +117,7 @@ public static class UserSetting
     {
         get
         {
-            string key = (AppInfo.BroadcastEnabled) ? "setting_turn_broadcast_off" : "setting_turn_broadcast_on";
+            string key = AppInfo.BroadcastEnabled ? "setting_turn_broadcast_off" : "setting_turn_broadcast_on";
             return LocalizationManager.GetTermTranslation(key);
          }
     }
@@ -147,7 +147,7 @@ public static class UserSetting
     {
         get
         {
-            string key = (Mute) ? "setting_turn_sound_on" : "setting_turn_sound_off";
+            string key = Mute ? "setting_turn_sound_on" : "setting_turn_sound_off";
             return LocalizationManager.GetTermTranslation(key);
         }
     }

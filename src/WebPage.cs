@@ -24,7 +24,7 @@ public class WebPage : MonoBehaviour
     public Action OnClose;
     public bool openExternal = false;
 
-    private System.Action<UniWebViewMessage> OnWebViewMessage = (UniWebViewMessage msg) => { Debug.Log(msg); };
+    private Action<UniWebViewMessage> OnWebViewMessage = (UniWebViewMessage msg) => { Debug.Log(msg); };
 
     /// <summary>
     /// Destroyed panels compare equal to null under Unity's ==. Render replaces such entries.
@@ -98,7 +98,7 @@ public class WebPage : MonoBehaviour
         return wp;
     }
 
-    public static void Render(String title, String url, String category = "default", System.Action<UniWebViewMessage> onWebViewMessage = null, String size = "L", bool hasCloseBtn = true, Action onClose = null, bool openExternal = false)
+    public static void Render(String title, String url, String category = "default", Action<UniWebViewMessage> onWebViewMessage = null, String size = "L", bool hasCloseBtn = true, Action onClose = null, bool openExternal = false)
     {
         WebPage wp;
         // A reused panel keeps the size it was created with. The size argument only matters on
@@ -207,8 +207,8 @@ public class WebPage : MonoBehaviour
 
     void OnReceivedMessage(UniWebView webView, UniWebViewMessage message)
     {
-        UnityEngine.Debug.Log("Received a message from native");
-        UnityEngine.Debug.Log(message.rawMessage);
+        Debug.Log("Received a message from native");
+        Debug.Log(message.rawMessage);
         
         // "close" only hides. Any other message goes to the handler and then hides the page too.
         if (string.Equals(message.path, "close"))
@@ -217,10 +217,10 @@ public class WebPage : MonoBehaviour
         }
         else
         {
-            if(this.OnWebViewMessage!=null){
-                this.OnWebViewMessage(message);
+            if(OnWebViewMessage!=null){
+                OnWebViewMessage(message);
             }
-            this.Hide();
+            Hide();
         }
     }
 
