@@ -14,7 +14,7 @@ public class Game : MonoBehaviour
     {
         JsonData data = JsonMapper.ToObject(dataFile.text);
         GameSessionData.gameName = data["name"].ToString();
-        GameSessionData.bets = Enumerable.Range(0, data["bets"].Count).Select(i => (long)(int)data["bets"][i]).ToArray();
+        GameSessionData.bets = Enumerable.Range(0, data["bets"].Count).Select(i => (long)data["bets"][i]).ToArray();
         LocalData.Bet = GameSessionData.bets[0];
         CommonView.slots = slots;
     }
