@@ -57,7 +57,7 @@ public class Chat : MonoBehaviour
 
     public void PostActivity(string activity, string url = null)
     {
-        GameObject newMsgObject = Instantiate(MessageTemplate) as GameObject;
+        GameObject newMsgObject = Instantiate(MessageTemplate);
         
         Text text = newMsgObject.transform.FindChild("Text").GetComponent<Text>();
         text.text = activity;
@@ -125,7 +125,7 @@ public class Chat : MonoBehaviour
 
 	GameObject CreateNewMessage(string text, string avatarID=null, string userID=null, string userName=null)
 	{
-        GameObject newMessage = Instantiate(MessageTemplate) as GameObject;
+        GameObject newMessage = Instantiate(MessageTemplate);
         newMessage.SetText("Text", text);
         newMessage.SetAvatarButton("Avatar", avatarID, userID);
         return newMessage;

@@ -34,7 +34,7 @@ public class ChatBox : MonoBehaviour
 	/// </summary>
 	public static ChatBox ShowBoxMessage(GameObject prefab, string text, Sprite avatar=null, Transform target=null, SortingOrderUpdator updator=null)
 	{
-		GameObject boxObject = Instantiate(prefab) as GameObject;
+		GameObject boxObject = Instantiate(prefab);
 		ChatBox box = boxObject.GetComponent<ChatBox>();
 		box.ShowMessage(text, avatar, target, updator);
 		return box;

@@ -65,7 +65,7 @@ public class VipTable : MonoBehaviour
 
     void RenderListItem(JsonData itemData)
     {
-        GameObject item = Instantiate(itemTemplate) as GameObject;
+        GameObject item = Instantiate(itemTemplate);
         // Values fill "Text (0)", "Text (1)", … by position. Extra values with no matching child
         // go nowhere.
         for (int i = 0; i < itemData.Count; i++)

@@ -26,7 +26,7 @@ public class Wheel : MonoBehaviour
         board.rotation = new Quaternion(0, 0, 0, 0);
         for (int i = 0; i < choices.Count; i++)
         {
-            GameObject clone = Instantiate(sample, sample.transform.position, Quaternion.identity) as GameObject;
+            GameObject clone = Instantiate(sample, sample.transform.position, Quaternion.identity);
             clone.transform.SetParent(board);
             clone.transform.localScale = new Vector3(1f, 1f, 1f);
             // Items are spaced evenly, e.g. 8 choices put item i at 45·i degrees.
